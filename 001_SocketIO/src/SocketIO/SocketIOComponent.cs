@@ -1,0 +1,11 @@
+using UnityEngine;
+
+namespace SocketIO
+{
+    /// <summary>
+    /// Adds no members and behaves exactly as SharpSocketIO.
+    /// </summary>
+    public class SocketIOComponent : SharpSocketIO
+    {
+    }
+}
