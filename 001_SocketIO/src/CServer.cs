@@ -74,6 +74,13 @@ public class CServer : MonoBehaviour
 			SERVER_URL = "ws://203.0.113.20:5000/socket.io/?EIO=4&transport=websocket";
 			SERVER_URL_WEB = "203.0.113.20";
 		}
+
+		string sServer = Environment.GetEnvironmentVariable("SOCCER_SERVER");
+		if (!string.IsNullOrEmpty(sServer))
+		{
+			SERVER_URL = "ws://" + sServer + "/socket.io/?EIO=4&transport=websocket";
+			SERVER_URL_WEB = sServer.Split(':')[0];
+		}
 	}
 
 	// Use this for initialization

@@ -58,7 +58,7 @@ namespace SocketIO
 		public float pingTimeout = 300f;		// seconds
 
 		public bool IsConnecting { get { return ws != null && connecting; } }
-		public bool IsConnected { get { return ws != null && ws.IsConnected; } }
+		public bool IsConnected { get { return ws != null && ws.ReadyState == WebSocketState.Open; } }
 		public WebSocket WS { get { return ws; } }
 
 		public void Awake()
@@ -338,7 +338,7 @@ namespace SocketIO
 			while(connecting)
 			{
 				// ack
-				if (webSocket.IsConnected)
+				if (webSocket.ReadyState == WebSocketState.Open)
 					ProcessAck();
 
 				// connect
@@ -346,7 +346,7 @@ namespace SocketIO
 					ProcessConnect(webSocket);
 				
 				// heartbeat ping
-				if (webSocket.IsConnected)
+				if (webSocket.ReadyState == WebSocketState.Open)
 					ProcessPing(webSocket);
 
 				// Timers and timeouts resolve only to this 100 ms poll.
