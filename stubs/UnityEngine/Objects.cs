@@ -60,16 +60,18 @@ namespace UnityEngine
 				o.name = original.name + "(Clone)";
 				return o;
 			}
-			Player.loading++;
 			Dictionary<Object, Object> map = new Dictionary<Object, Object>();
-			GameObject copy = Clone(src, null, map);
-			foreach (KeyValuePair<Object, Object> p in map)
-				if (p.Key is Component && !(p.Key is Transform)) CopyFields(p.Key, p.Value, map);
-			copy.name = src.name + "(Clone)";
-			copy.transform.position = position;
-			copy.transform.rotation = rotation;
-			Player.EndLoad();
-			return src == original ? copy : map[original];
+			Player.loading++;
+			try {
+				GameObject copy = Clone(src, null, map);
+				foreach (KeyValuePair<Object, Object> p in map)
+					if (p.Key is Component && !(p.Key is Transform)) CopyFields(p.Key, p.Value, map);
+				copy.name = src.name + "(Clone)";
+				copy.transform.position = position;
+				copy.transform.rotation = rotation;
+			}
+			finally { Player.EndLoad(); }
+			return map[original];
 		}
 
 		static GameObject Clone(GameObject src, Transform parent, Dictionary<Object, Object> map)
@@ -207,6 +209,7 @@ namespace UnityEngine
 		public GameObject gameObject { get { return m_gameObject; } }
 		public Transform transform { get { return m_gameObject.transform; } }
 		public T GetComponent<T>() { return m_gameObject.GetComponent<T>(); }
+		public T[] GetComponentsInChildren<T>(bool includeInactive = false) { return m_gameObject.GetComponentsInChildren<T>(includeInactive); }
 	}
 
 	public class Transform : Component

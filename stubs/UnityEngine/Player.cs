@@ -55,8 +55,10 @@ namespace UnityEngine
 				foreach (MonoBehaviour b in Behaviours()) TryStart(b);
 				try { onFrame(); } catch (Exception e) { Console.WriteLine(e); }
 				Physics.Step();
-				foreach (MonoBehaviour b in Behaviours())
-					if (Live(b)) { TryStart(b); Call(b, "Update", null); }
+				foreach (MonoBehaviour b in Behaviours()) {
+					TryStart(b);
+					if (Live(b)) Call(b, "Update", null);
+				}
 				RunInvokes();
 				RunRoutines(false);
 				RunRoutines(true);

@@ -371,10 +371,10 @@ namespace SocketIO
 		{
 			try
 			{
-				// Only SocketIOException is caught and logged here.
+				// A send on a socket that is not open throws; it is logged here.
 				ws.Send(encoder.Encode(packet));
 			}
-			catch(SocketIOException ex)
+			catch(Exception ex)
 			{
 				Debug.Log(ex.Message);
 			}

@@ -1,0 +1,204 @@
+using System;
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.IO;
+using System.Net;
+using System.Net.Sockets;
+using System.Threading;
+using SocketIO;
+using UnityEngine;
+using Xunit;
+
+// The engine stand-in keeps its objects and the game's singletons in static state.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace Soccer.Tests
+{
+    // Issue 5: SharpSocketIO as CServer uses it (Connect, On, Emit, ProccessNetworkEvent each frame), and WebSocketIO.
+    public class SocketIOTests
+    {
+        // A node server on a free loopback port, killed on Dispose.
+        sealed class Node : IDisposable
+        {
+            readonly Process process;
+            public readonly string Url;
+
+            public Node(string script)
+            {
+                var listener = new TcpListener(IPAddress.Loopback, 0);
+                listener.Start();
+                int port = ((IPEndPoint)listener.LocalEndpoint).Port;
+                listener.Stop();
+                Url = "ws://127.0.0.1:" + port + "/socket.io/?EIO=4&transport=websocket";
+                var info = new ProcessStartInfo("node", "\"" + Path.Combine(Repo(), script) + "\"") { UseShellExecute = false, RedirectStandardOutput = true };
+                info.EnvironmentVariables["PORT"] = port.ToString();
+                var ready = new ManualResetEventSlim();
+                process = Process.Start(info);
+                process.OutputDataReceived += (s, e) => { if (e.Data != null && e.Data.Contains("127.0.0.1:" + port)) ready.Set(); };
+                process.BeginOutputReadLine();
+                if (!ready.Wait(20000)) { Dispose(); throw new TimeoutException(script + " did not start"); }
+            }
+
+            public void Dispose()
+            {
+                try { process.Kill(); process.WaitForExit(5000); } catch (InvalidOperationException) { }
+            }
+        }
+
+        internal static string Repo()
+        {
+            var dir = AppDomain.CurrentDomain.BaseDirectory;
+            while (!File.Exists(Path.Combine(dir, "Soccer.sln")))
+                dir = Path.GetDirectoryName(dir.TrimEnd('/', '\\'));
+            return dir;
+        }
+
+        static SharpSocketIO NewSocket()
+        {
+            return new GameObject("SceneBase").AddComponent<SharpSocketIO>();
+        }
+
+        // The game thread's part: one queued event per call, until done or the deadline.
+        static void Pump(SharpSocketIO socket, Func<bool> done, double seconds = 15)
+        {
+            var until = DateTime.Now.AddSeconds(seconds);
+            while (!done() && DateTime.Now < until)
+            {
+                socket.ProccessNetworkEvent();
+                Thread.Sleep(10);
+            }
+            Assert.True(done(), "timed out");
+        }
+
+        [Fact]
+        public void ConnectRaisesConnectAndReadsTheSid()
+        {
+            using (var server = new Node("stubs/server/server.js"))
+            {
+                var socket = NewSocket();
+                int connects = 0;
+                socket.On("connect", e => connects++);
+                try
+                {
+                    socket.Connect(server.Url, 10);
+                    Pump(socket, () => connects > 0 && socket.sid != null);
+                    Assert.Equal(1, connects);
+                    Assert.NotEqual("", socket.sid);
+                    Assert.True(socket.IsConnected);
+                }
+                finally { socket.Close(); }
+            }
+        }
+
+        [Fact]
+        public void AnEmittedEventsReplyReachesItsHandler()
+        {
+            using (var server = new Node("stubs/server/server.js"))
+            {
+                var socket = NewSocket();
+                JSONObject reply = null;
+                bool ready = false;
+                socket.On("user:login:ready", e => ready = true);
+                socket.On("user:regaccount:res", e => reply = e.data);
+                try
+                {
+                    socket.Connect(server.Url, 10);
+                    Pump(socket, () => ready);
+                    var req = new JSONObject();
+                    req.AddField("passwd", "secret");
+                    socket.Emit("user:regaccount:req", req);
+                    Pump(socket, () => reply != null);
+                    Assert.Equal(0, (int)reply["code"].n);
+                    Assert.NotEmpty(reply["userid"].str);
+                    Assert.Equal("secret", reply["skey"].str);
+                }
+                finally { socket.Close(); }
+            }
+        }
+
+        [Fact]
+        public void AnAckReplyInvokesTheCallbackOnce()
+        {
+            using (var server = new Node("tests/Soccer.Tests/socketio-server.js"))
+            {
+                var socket = NewSocket();
+                int acks = 0;
+                JSONObject first = null;
+                bool connected = false;
+                socket.On("connect", e => connected = true);
+                try
+                {
+                    socket.Connect(server.Url, 10);
+                    Pump(socket, () => connected);
+                    socket.Emit("ack", json => { if (Interlocked.Increment(ref acks) == 1) first = json; });
+                    Pump(socket, () => Volatile.Read(ref acks) > 0);
+                    Thread.Sleep(500);
+                    Assert.Equal(1, Volatile.Read(ref acks));
+                    Assert.Equal(1, (int)first.list[0]["n"].n);
+                }
+                finally { socket.Close(); }
+            }
+        }
+
+        [Fact]
+        public void SetEnvValuesAreSentAsCookiesOnTheNextConnect()
+        {
+            using (var server = new Node("tests/Soccer.Tests/socketio-server.js"))
+            {
+                var socket = NewSocket();
+                var cookies = new List<string>();
+                bool env = false;
+                socket.On("cookie", e => cookies.Add(e.data["cookie"].str));
+                socket.On("set-env", e => env = true);
+                try
+                {
+                    socket.Connect(server.Url, 10);
+                    Pump(socket, () => env);
+                    socket.Connect(server.Url, 10);
+                    Pump(socket, () => cookies.Count == 2);
+                    Assert.DoesNotContain("region", cookies[0]);
+                    Assert.Contains("region=eu", cookies[1]);
+                    Assert.DoesNotContain("no-value", cookies[1]);
+                }
+                finally { socket.Close(); }
+            }
+        }
+
+        [Fact]
+        public void ARefusedPortEndsInConnectTimeout()
+        {
+            var listener = new TcpListener(IPAddress.Loopback, 0);
+            listener.Start();
+            int port = ((IPEndPoint)listener.LocalEndpoint).Port;
+            listener.Stop();
+            var socket = NewSocket();
+            bool timeout = false;
+            socket.On("connect_timeout", e => timeout = true);
+            var clock = Stopwatch.StartNew();
+            try
+            {
+                socket.Connect("ws://127.0.0.1:" + port + "/socket.io/?EIO=4&transport=websocket", 2);
+                Pump(socket, () => timeout, 10);
+                Assert.InRange(clock.Elapsed.TotalSeconds, 1.9, 3.5);
+            }
+            finally { socket.Close(); }
+        }
+
+        [Fact]
+        public void WebEventReachesTheHandlerOnTheNextUpdate()
+        {
+            var web = new GameObject("WebSocketIO").AddComponent<WebSocketIO>();
+            var got = new List<SocketIOEvent>();
+            web.On("match", e => got.Add(e));
+
+            web.OnWebEvent("match;{\"id\":7}");
+            Assert.Empty(got);
+            web.Update();
+            Assert.Equal(7, (int)got[0].data["id"].n);
+
+            web.OnWebEvent("match");
+            web.Update();
+            Assert.Null(got[1].data);
+        }
+    }
+}
