@@ -1,7 +1,6 @@
 // The start's builders: what the missing Unity scenes 0-3 and prefabs held for the scripts - the objects and named
 // children they find, the components they get, and the fields the inspector wired. No art, no layout.
 using System;
-using System.Collections.Generic;
 using System.Reflection;
 using UnityEngine;
 using Object = UnityEngine.Object;
@@ -9,20 +8,27 @@ using Object = UnityEngine.Object;
 static class Build
 {
 	static Assembly kGame = typeof(CGame).Assembly;
-	static List<GameObject> kRoots;
 
 	public static void Register()
 	{
-		Player.RegisterScene(0, () => Scene(Scene_start));
-		Player.RegisterScene(1, () => Scene(Scene_intro));
-		Player.RegisterScene(2, () => Scene(Scene_lobby));
-		Player.RegisterScene(eGameScene.Play, () => Scene(Scene_play));
+		Player.RegisterScene(0, Scene_start);
+		Player.RegisterScene(1, Scene_intro);
+		Player.RegisterScene(2, Scene_lobby);
+		Player.RegisterScene(eGameScene.Play, Scene_play);
 
 		foreach (string n in new string[] { "WindowLoading", "WindowNotice", "WindowNotice2", "WindowNotice3", "WindowConfirm",
-			"DisplayPoint", "WindowNickname", "WindowGuide", "WindowPlayerInfo", "WindowLevelup", "WindowSignUp", "WindowLogin", "WindowTerms" })
-			Player.RegisterPrefab("Prefab/" + n, () => Window(n, null, null));
-		Player.RegisterPrefab("Prefab/WindowCountry", () => Window("WindowCountry", "WindowCountryGrid", "flag_texture name_label ok_button"));
-		Player.RegisterPrefab("Prefab/WindowSelectID", () => Window("WindowSelectID", "WindowSelectIDGrid", "name_label level_label cash_label coin_label ok_button"));
+			"DisplayPoint", "WindowNickname", "WindowPlayerInfo", "WindowLevelup", "WindowSignUp", "WindowLogin", "WindowTerms" })
+			Player.RegisterPrefab("Prefab/" + n, () => Window(n, null, null, null));
+		Player.RegisterPrefab("Prefab/WindowGuide", () => {
+			string s = "label_0_1";
+			for (int i = 1; i <= 7; i++) {
+				s += " page_" + i;
+				for (int j = 1; j <= (i == 1 ? 1 : i < 5 ? 3 : 4); j++) s += " page_" + i + "/label_" + i + "_" + j;
+			}
+			return Window("WindowGuide", null, null, s);
+		});
+		Player.RegisterPrefab("Prefab/WindowCountry", () => Window("WindowCountry", "WindowCountryGrid", "flag_texture name_label ok_button", null));
+		Player.RegisterPrefab("Prefab/WindowSelectID", () => Window("WindowSelectID", "WindowSelectIDGrid", "name_label level_label cash_label coin_label ok_button", null));
 
 		// Row templates of the scenes' grids (prefab assets in Unity, referenced by the grids' item fields).
 		foreach (string[] r in new string[][] {
@@ -32,18 +38,8 @@ static class Build
 			new string[] { "Coupon", "num_label expire_label" },
 			new string[] { "Friend", "name_label image_texture ok_button" },
 			new string[] { "Formation", "image_texture use_button use_sprite" },
-			new string[] { "Shop", "name_label price_label buy_button use_button use_sprite" } })
+			new string[] { "Shop", "name_label price_label buy_button use_button have_sprite use_sprite" } })
 			Player.RegisterPrefab("Row/" + r[0], () => Kids(new GameObject("item"), r[1]));
-	}
-
-	// Scene roots are built inactive and activated together at the end, so every Awake sees its fields wired.
-	static void Scene(Action build)
-	{
-		kRoots = new List<GameObject>();
-		build();
-		List<GameObject> l = kRoots;
-		kRoots = null;
-		foreach (GameObject go in l) go.SetActive(true);
 	}
 
 	static void Scene_start()
@@ -73,9 +69,12 @@ static class Build
 
 		Panel(go, "Matching");
 		GameObject p = Panel(go, "Shop");
+		string[] cats = { "Ruby", "Gold", "Teams", "Formations" };
 		for (int i = 1; i <= 4; i++) {
 			Set(p.GetComponent<Shop>(), "m_top_menu_" + i, Go("tap" + i + "_toggle", p, typeof(UIToggle)).GetComponent<UIToggle>());
-			Set(p.GetComponent<Shop>(), "kGrid" + i, Grid(Go("m_category_" + i, p), typeof(ShopGrid), Row("Shop")));
+			ShopGrid kGrid = (ShopGrid)Grid(Go("m_category_" + i, p), typeof(ShopGrid), Row("Shop"));
+			kGrid.sCategory = cats[i - 1];
+			Set(p.GetComponent<Shop>(), "kGrid" + i, kGrid);
 		}
 
 		p = Panel(go, "Settings");
@@ -147,9 +146,10 @@ static class Build
 		return go;
 	}
 
-	static GameObject Window(string name, string grid, string row)
+	static GameObject Window(string name, string grid, string row, string kids)
 	{
 		GameObject go = Go(name, null, kGame.GetType(name), typeof(UIPanel));
+		if (kids != null) Kids(go, kids);
 		if (grid != null) Grid(go, kGame.GetType(grid), Kids(new GameObject("item"), row));
 		FillAll(go);
 		return go;
@@ -171,7 +171,7 @@ static class Build
 	// A grid script with its UIGrid under a UIScrollView, and its row template.
 	static Component Grid(GameObject parent, Type t, GameObject item)
 	{
-		Component c = Get(Go(t.Name, Go("ScrollView", parent, typeof(UIScrollView)), t, typeof(UIGrid)), t);
+		Component c = Go(t.Name, Go("ScrollView", parent, typeof(UIScrollView)), typeof(UIGrid)).AddComponent(t);
 		FieldInfo f = t.GetField("item");
 		if (f != null) f.SetValue(c, item);
 		return c;
@@ -181,10 +181,6 @@ static class Build
 	{
 		GameObject go = new GameObject(name);
 		if (parent != null) go.transform.parent = parent.transform;
-		else if (kRoots != null) {
-			go.SetActive(false);
-			kRoots.Add(go);
-		}
 		foreach (Type t in types) go.AddComponent(t);
 		return go;
 	}
@@ -227,7 +223,7 @@ static class Build
 					if ((Object)a.GetValue(i) == null) a.SetValue(Part(c, f.Name + i, e), i);
 			}
 			else if ((t == typeof(GameObject) || t.IsSubclassOf(typeof(Component))) && (Object)f.GetValue(c) == null) {
-				Transform k = c.transform.FindChild(f.Name);
+				Transform k = Named(c.transform, f.Name);
 				if (t == typeof(GameObject)) f.SetValue(c, k != null ? k.gameObject : Go(f.Name, c.gameObject));
 				else f.SetValue(c, (k != null ? Get(k.gameObject, t) : null) ?? Near(c.transform, t) ?? Part(c, f.Name, t));
 			}
@@ -240,9 +236,16 @@ static class Build
 		return a.Length > 0 ? a[0] : null;
 	}
 
+	static Transform Named(Transform t, string name)
+	{
+		foreach (Transform k in t.gameObject.GetComponentsInChildren<Transform>(true))
+			if (k != t && k.name == name) return k;
+		return null;
+	}
+
 	static Component Part(Component owner, string name, Type t)
 	{
-		Component c = Get(Go(name, owner.gameObject, t), t);
+		Component c = Go(name, owner.gameObject).AddComponent(t);
 		if (t.Assembly != typeof(GameObject).Assembly) Fill(c);
 		return c;
 	}

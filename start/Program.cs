@@ -31,7 +31,7 @@ static class Program
 		if (Time.time < fWait_until || kLines.TryDequeue(out line) == false) return;
 		string[] w = line.Trim().Split(new char[] { ' ' }, 4, StringSplitOptions.RemoveEmptyEntries);
 		if (w.Length == 0) return;
-		if (w[0] == "type") w = line.Trim().Split(new char[] { ' ' }, 3, StringSplitOptions.RemoveEmptyEntries);
+		if (w[0] == "type" || w[0] == "show" || w[0] == "click") w = line.Trim().Split(new char[] { ' ' }, w[0] == "type" ? 3 : 2, StringSplitOptions.RemoveEmptyEntries);
 		try { Command(w); }
 		catch (Exception e) { Console.WriteLine(line + ": " + (e.InnerException ?? e).Message); }
 	}
@@ -130,7 +130,8 @@ static class Program
 	}
 
 	// Calls the method on each script of the object that has it, as the inspector's button binding would: the first
-	// GameObject or string parameter gets the argument, the others their defaults.
+	// GameObject parameter gets the object named by the argument (without one, the object itself), the first string
+	// parameter the argument, the others their defaults.
 	static void Send(string obj, string method, string arg)
 	{
 		GameObject go = Find(obj);
@@ -144,10 +145,14 @@ static class Program
 			bFound = true;
 			ParameterInfo[] ps = m.GetParameters();
 			object[] args = new object[ps.Length];
-			bool bArg = arg != null;
+			bool bObj = true, bArg = arg != null;
 			for (int i = 0; i < ps.Length; i++) {
 				Type pt = ps[i].ParameterType;
-				if (bArg && pt == typeof(GameObject)) { args[i] = Find(arg); bArg = false; if (args[i] == null) Console.WriteLine("no object " + arg); }
+				if (bObj && pt == typeof(GameObject)) {
+					args[i] = arg == null ? go : Find(arg);
+					if (args[i] == null) { Console.WriteLine("no object " + arg); return; }
+					bObj = false;
+				}
 				else if (bArg && pt == typeof(string)) { args[i] = arg; bArg = false; }
 				else if (ps[i].HasDefaultValue) args[i] = ps[i].DefaultValue;
 				else args[i] = pt.IsValueType ? Activator.CreateInstance(pt) : null;
