@@ -158,14 +158,19 @@ namespace Soccer.Tests
             return dir;
         }
 
-        // The server stand-in on a free loopback port.
-        public static Run Server(out int port)
+        // The server stand-in (or another node server script) on a free loopback port.
+        public static Run Server(out int port, string script = "stubs/server/server.js")
         {
             port = FreePort();
-            var server = new Run("node", Path.Combine(Repo, "stubs/server/server.js"), Repo,
+            var server = new Run("node", "\"" + Path.Combine(Repo, script) + "\"", Repo,
                 new Dictionary<string, string> { { "PORT", port.ToString() } });
-            server.Expect("game server stand-in on", 20);
+            server.Expect(" on 127.0.0.1:" + port, 20);
             return server;
+        }
+
+        public static string Url(int port)
+        {
+            return "ws://127.0.0.1:" + port + "/socket.io/?EIO=4&transport=websocket";
         }
 
         // The game, started in its own folder with its own PlayerPrefs file.

@@ -1,9 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.Diagnostics;
-using System.IO;
-using System.Net;
-using System.Net.Sockets;
 using System.Threading;
 using SocketIO;
 using UnityEngine;
@@ -17,42 +13,6 @@ namespace Soccer.Tests
     // Issue 5: SharpSocketIO as CServer uses it (Connect, On, Emit, ProccessNetworkEvent each frame), and WebSocketIO.
     public class SocketIOTests
     {
-        // A node server on a free loopback port, killed on Dispose.
-        sealed class Node : IDisposable
-        {
-            readonly Process process;
-            public readonly string Url;
-
-            public Node(string script)
-            {
-                var listener = new TcpListener(IPAddress.Loopback, 0);
-                listener.Start();
-                int port = ((IPEndPoint)listener.LocalEndpoint).Port;
-                listener.Stop();
-                Url = "ws://127.0.0.1:" + port + "/socket.io/?EIO=4&transport=websocket";
-                var info = new ProcessStartInfo("node", "\"" + Path.Combine(Repo(), script) + "\"") { UseShellExecute = false, RedirectStandardOutput = true };
-                info.EnvironmentVariables["PORT"] = port.ToString();
-                var ready = new ManualResetEventSlim();
-                process = Process.Start(info);
-                process.OutputDataReceived += (s, e) => { if (e.Data != null && e.Data.Contains("127.0.0.1:" + port)) ready.Set(); };
-                process.BeginOutputReadLine();
-                if (!ready.Wait(20000)) { Dispose(); throw new TimeoutException(script + " did not start"); }
-            }
-
-            public void Dispose()
-            {
-                try { process.Kill(); process.WaitForExit(5000); } catch (InvalidOperationException) { }
-            }
-        }
-
-        internal static string Repo()
-        {
-            var dir = AppDomain.CurrentDomain.BaseDirectory;
-            while (!File.Exists(Path.Combine(dir, "Soccer.sln")))
-                dir = Path.GetDirectoryName(dir.TrimEnd('/', '\\'));
-            return dir;
-        }
-
         static SharpSocketIO NewSocket()
         {
             return new GameObject("SceneBase").AddComponent<SharpSocketIO>();
@@ -73,14 +33,15 @@ namespace Soccer.Tests
         [Fact]
         public void ConnectRaisesConnectAndReadsTheSid()
         {
-            using (var server = new Node("stubs/server/server.js"))
+            int port;
+            using (Run.Server(out port))
             {
                 var socket = NewSocket();
                 int connects = 0;
                 socket.On("connect", e => connects++);
                 try
                 {
-                    socket.Connect(server.Url, 10);
+                    socket.Connect(Run.Url(port), 10);
                     Pump(socket, () => connects > 0 && socket.sid != null);
                     Assert.Equal(1, connects);
                     Assert.NotEqual("", socket.sid);
@@ -93,7 +54,8 @@ namespace Soccer.Tests
         [Fact]
         public void AnEmittedEventsReplyReachesItsHandler()
         {
-            using (var server = new Node("stubs/server/server.js"))
+            int port;
+            using (Run.Server(out port))
             {
                 var socket = NewSocket();
                 JSONObject reply = null;
@@ -102,7 +64,7 @@ namespace Soccer.Tests
                 socket.On("user:regaccount:res", e => reply = e.data);
                 try
                 {
-                    socket.Connect(server.Url, 10);
+                    socket.Connect(Run.Url(port), 10);
                     Pump(socket, () => ready);
                     var req = new JSONObject();
                     req.AddField("passwd", "secret");
@@ -119,7 +81,8 @@ namespace Soccer.Tests
         [Fact]
         public void AnAckReplyInvokesTheCallbackOnce()
         {
-            using (var server = new Node("tests/Soccer.Tests/socketio-server.js"))
+            int port;
+            using (Run.Server(out port, "tests/Soccer.Tests/socketio-server.js"))
             {
                 var socket = NewSocket();
                 int acks = 0;
@@ -128,7 +91,7 @@ namespace Soccer.Tests
                 socket.On("connect", e => connected = true);
                 try
                 {
-                    socket.Connect(server.Url, 10);
+                    socket.Connect(Run.Url(port), 10);
                     Pump(socket, () => connected);
                     socket.Emit("ack", json => { if (Interlocked.Increment(ref acks) == 1) first = json; });
                     Pump(socket, () => Volatile.Read(ref acks) > 0);
@@ -143,7 +106,8 @@ namespace Soccer.Tests
         [Fact]
         public void SetEnvValuesAreSentAsCookiesOnTheNextConnect()
         {
-            using (var server = new Node("tests/Soccer.Tests/socketio-server.js"))
+            int port;
+            using (Run.Server(out port, "tests/Soccer.Tests/socketio-server.js"))
             {
                 var socket = NewSocket();
                 var cookies = new List<string>();
@@ -152,9 +116,9 @@ namespace Soccer.Tests
                 socket.On("set-env", e => env = true);
                 try
                 {
-                    socket.Connect(server.Url, 10);
+                    socket.Connect(Run.Url(port), 10);
                     Pump(socket, () => env);
-                    socket.Connect(server.Url, 10);
+                    socket.Connect(Run.Url(port), 10);
                     Pump(socket, () => cookies.Count == 2);
                     Assert.DoesNotContain("region", cookies[0]);
                     Assert.Contains("region=eu", cookies[1]);
@@ -167,17 +131,13 @@ namespace Soccer.Tests
         [Fact]
         public void ARefusedPortEndsInConnectTimeout()
         {
-            var listener = new TcpListener(IPAddress.Loopback, 0);
-            listener.Start();
-            int port = ((IPEndPoint)listener.LocalEndpoint).Port;
-            listener.Stop();
             var socket = NewSocket();
             bool timeout = false;
             socket.On("connect_timeout", e => timeout = true);
-            var clock = Stopwatch.StartNew();
+            var clock = System.Diagnostics.Stopwatch.StartNew();
             try
             {
-                socket.Connect("ws://127.0.0.1:" + port + "/socket.io/?EIO=4&transport=websocket", 2);
+                socket.Connect(Run.Url(Run.FreePort()), 2);
                 Pump(socket, () => timeout, 10);
                 Assert.InRange(clock.Elapsed.TotalSeconds, 1.9, 3.5);
             }

@@ -1,0 +1,72 @@
+using System;
+using System.Threading;
+using SocketIO;
+using UnityEngine;
+using Xunit;
+
+namespace Soccer.Tests
+{
+    // Issue 8: the server stand-in, through the client's own CServer and SharpSocketIO.
+    public class ServerTests
+    {
+        static void Pump(CServer server, Func<bool> done)
+        {
+            var until = DateTime.Now.AddSeconds(15);
+            while (!done() && DateTime.Now < until)
+            {
+                server.Update();
+                Thread.Sleep(10);
+            }
+            Assert.True(done(), "timed out");
+        }
+
+        [Fact]
+        public void ANewAccountRegistersLogsInAndReadsItsProfile()
+        {
+            var game = GameWorld.Get();
+            int port;
+            using (Run.Server(out port))
+            {
+                for (GameObject old; (old = GameObject.Find("SceneBase")) != null;)
+                    UnityEngine.Object.DestroyImmediate(old);
+                var go = new GameObject("SceneBase");
+                go.AddComponent<SharpSocketIO>();
+                Environment.SetEnvironmentVariable("SOCCER_SERVER", "127.0.0.1:" + port);
+                var server = go.AddComponent<CServer>();
+                Environment.SetEnvironmentVariable("SOCCER_SERVER", null);
+                server.Start();
+                JSONObject signup = null, login = null, profile = null;
+                server.dl_user_signup = j => signup = j;
+                server.dl_user_login = j => login = j;
+                try
+                {
+                    server.Connect();
+                    Pump(server, () => server.IsLoginReady);
+                    server.rq_user_regaccount(string.Empty, string.Empty, 1);
+                    Pump(server, () => signup != null);
+                    Assert.StartsWith("u", game.kDef.sUserID);
+
+                    server.rq_user_login_req(game.kDef.sUserID, game.kDef.sUserPW);
+                    Pump(server, () => login != null);
+                    Assert.True(server.IsLogined);
+
+                    server.Rq_Packet("user:setplayer:req", null, "user:setplayer:res", j => profile = j);
+                    Pump(server, () => profile != null);
+                    Assert.False(profile.HasField("nickname"));
+                    Assert.Equal(1, (int)profile["level"].n);
+                    Assert.Equal(30000, (int)profile["use_team"].n);
+                    Assert.Equal(1, (int)profile["loginfirst"].n);
+
+                    server.rq_user_login_req(game.kDef.sUserID, "wrong");
+                    login = null;
+                    Pump(server, () => login != null);
+                    Assert.NotEqual(0, (int)login["code"].n);
+                }
+                finally
+                {
+                    server.socket.Close();
+                }
+            }
+        }
+    }
+}
