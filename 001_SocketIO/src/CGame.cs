@@ -371,7 +371,7 @@ public class CGame : MonoBehaviour
 	public void Show_Notice3(string _text, float _time, Vector3 pos, Action<string> _callback=null)
 	{
 		// Removes any existing notice of this kind by name so only one stays on screen.
-		GameObject go1 = GameObject.Find("Show_Notice3(Clone)");
+		GameObject go1 = GameObject.Find("WindowNotice3(Clone)");
 		if (go1) Destroy(go1);
 
 		GameObject goWindow = Instantiate(Resources.Load("Prefab/WindowNotice3"), new Vector3(0, 0, 0), Quaternion.identity) as GameObject;
