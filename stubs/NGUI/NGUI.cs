@@ -30,7 +30,8 @@ public class UIToggle : MonoBehaviour
 
 	public void Set(bool state, bool notify = true) { value = state; }
 
-	void OnClick() { value = true; }
+	// A click switches it over, as a checkbox does (no groups: the settings' sound toggles need the off state).
+	void OnClick() { value = !value; }
 }
 
 public class UIInput : MonoBehaviour
