@@ -64,6 +64,7 @@ static class Build
 		SceneLobby kLobby = go.GetComponent<SceneLobby>();
 		Kids(go, "cash_button coin_button");
 		kLobby.kSelectMatchType = Go("kSelectMatchType", go);
+		kLobby.kSelectMatchType.transform.localScale = Vector3.zero;	// scaled up by Start_fx_logo
 		for (int i = 1; i <= 4; i++)
 			Set(kLobby, "kMatchType_" + i, Kids(Go("item" + i, kLobby.kSelectMatchType), "top_label stage_label entry_label wingoal_label"));
 

@@ -103,6 +103,7 @@ static class Program
 		sb.Append(' ', depth * 2).Append(t.name);
 		UILabel label = t.GetComponent<UILabel>();
 		if (label != null) sb.Append(" \"").Append((label.text ?? "").Replace("\n", "\\n")).Append('"');
+		if (t.GetComponent<Collider>() != null) sb.Append(string.Format(System.Globalization.CultureInfo.InvariantCulture, " at {0:0.###} {1:0.###}", t.position.x, t.position.z));
 		sb.Append('\n');
 		for (int i = 0; i < t.childCount; i++) Show(sb, t.GetChild(i), depth + 1);
 	}

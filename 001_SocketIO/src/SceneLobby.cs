@@ -471,7 +471,7 @@ public class SceneLobby : MonoBehaviour {
 
 		// Clicks are ignored until Start_fx_logo scales the match selector up to 1, which happens
 		// 0.5 s after Start; before that its scale is below 0.9.
-		if (go.transform.localScale.x < 0.9f) 
+		if (kSelectMatchType.transform.localScale.x < 0.9f) 
 		{
 			return;
 		}
