@@ -18,7 +18,7 @@ namespace Soccer.Tests
         }
 
         [Fact]
-        public void TheFirstVisitPagesThroughTheGuideThenShowsTheDailyBonusAndTheGuideStaysSeen()
+        public void TheFirstVisitPagesThroughTheGuideThenShowsTheDailyBonusAndSavesTheGuideSeen()
         {
             int port;
             string folder = Run.NewFolder();
@@ -42,11 +42,6 @@ namespace Soccer.Tests
                     game.Until("show DailyBonus", "item_label \"100 coin\"");
                     game.Expect("top_title_label \"Daily Bonus\"");
                     Assert.Equal("on", Saved(folder)[8]);
-                }
-                using (var game = Run.Game(port, folder))
-                {
-                    game.Expect("LiveOps.showPopUp");
-                    game.Do("show WindowGuide(Clone)", "no active object WindowGuide");
                 }
             }
         }

@@ -75,7 +75,7 @@ namespace Soccer.Tests
         }
 
         [Fact]
-        public void ASavedAccountLogsStraightInOnTheNextStartEvenAgainstARestartedServer()
+        public void ASavedAccountLogsStraightInOnTheNextStartEvenAgainstARestartedServerWithoutTheGuide()
         {
             var folder = Run.NewFolder();
             string id;
@@ -98,6 +98,8 @@ namespace Soccer.Tests
                 Assert.Equal(id, game.Expect(@"user:regaccount:req|user:login:req : (\S*)").Groups[1].Value);
                 game.Expect("OnLogin OK");
                 game.Until("show SceneLobby", "my_nickname_label \"Saved3a\"");
+                game.Expect("LiveOps.showPopUp");
+                game.Do("show WindowGuide(Clone)", "no active object WindowGuide");
             }
         }
     }
