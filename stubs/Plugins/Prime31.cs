@@ -1,4 +1,4 @@
-// Stand-in for the Prime31 in-app billing plugin: no products, and every purchase answers unpaid unless a test sets IAP.TestAnswerPaid.
+// Stand-in for the Prime31 in-app billing plugin: no products, and every purchase answers unpaid.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -14,9 +14,6 @@ namespace Prime31
 
 	public static class IAP
 	{
-		// Only a test sets this; the game never does.
-		public static bool TestAnswerPaid;
-
 		public static void init(string androidPublicKey)
 		{
 			Debug.Log("IAP.init (billing stand-in)");
@@ -27,13 +24,9 @@ namespace Prime31
 			completionHandler(new List<IAPProduct>());
 		}
 
-		// Paid data is what the shop splits: package name, product id, token, tab-separated.
 		public static void purchaseConsumableProduct(string productId, Action<bool, string> completionHandler)
 		{
-			if (TestAnswerPaid)
-				completionHandler(true, "test\t" + productId + "\ttest");
-			else
-				completionHandler(false, "billing unavailable");
+			completionHandler(false, "billing unavailable");
 		}
 	}
 
