@@ -109,12 +109,18 @@ namespace Soccer.Tests
         public static Run Player(int port, string nickname, string folder = null, IDictionary<string, string> env = null)
         {
             var game = Game(port, folder, env);
-            game.Until("show WindowNickname(Clone)", "Name_input");
-            game.Type("type Name_input " + nickname);
-            game.Type("send WindowNickname(Clone) OnOk_nickname");
-            game.Until("show WindowGuide(Clone)", "next_btn");
-            game.Type("send WindowGuide(Clone) OnOK");
+            game.Lobby(nickname);
             return game;
+        }
+
+        // A game already started and signed up takes its nickname and closes the first visit's guide.
+        public void Lobby(string nickname)
+        {
+            Until("show WindowNickname(Clone)", "Name_input");
+            Type("type Name_input " + nickname);
+            Type("send WindowNickname(Clone) OnOk_nickname");
+            Until("show WindowGuide(Clone)", "next_btn");
+            Type("send WindowGuide(Clone) OnOK");
         }
 
         public bool Exited(int seconds)

@@ -9,15 +9,6 @@ namespace Soccer.Tests
     // Lobby jobs 5-9: my info, ranking, mail and coupons, friends through the sign-in stand-in, charge.
     public class LobbyTests2
     {
-        // A game already started takes its nickname and closes the guide (two players sign up side by side).
-        static void Lobby(Run game, string nickname)
-        {
-            game.Until("show WindowNickname(Clone)", "Name_input");
-            game.Type("type Name_input " + nickname);
-            game.Type("send WindowNickname(Clone) OnOk_nickname");
-            game.Until("show WindowGuide(Clone)", "next_btn");
-            game.Type("send WindowGuide(Clone) OnOK");
-        }
 
         [Fact]
         public void MyInfoShowsTheProfileTheServerKeeps()
@@ -27,7 +18,7 @@ namespace Soccer.Tests
             using (var game = Run.Game(port))
             {
                 var id = game.Expect(@"on_user_regaccount +id:(\S+)").Groups[1].Value;
-                Lobby(game, "Info2a");
+                game.Lobby("Info2a");
                 game.Type("send SceneLobby onClick_myinfo_button");
                 game.Until("show MyInfo", "m_nickname \"Info2a\"");
                 game.Expect("m_userid \"user id: " + id + "\"");
@@ -48,8 +39,8 @@ namespace Soccer.Tests
             using (var a = Run.Game(port))
             using (var b = Run.Game(port))
             {
-                Lobby(a, "Rank2a");
-                Lobby(b, "Rank2b");
+                a.Lobby("Rank2a");
+                b.Lobby("Rank2b");
                 // b plays for Korea and gives up a match against a
                 b.Type("send SceneLobby onClick_setting_button");
                 b.Type("send Settings onClick_country");

@@ -84,11 +84,7 @@ namespace Soccer.Tests
             using (var first = Run.Game(port, folder))
             {
                 id = first.Expect(@"on_user_regaccount +id:(\S+)").Groups[1].Value;
-                first.Until("show WindowNickname(Clone)", "Name_input");
-                first.Type("type Name_input Saved3a");
-                first.Type("send WindowNickname(Clone) OnOk_nickname");
-                first.Until("show WindowGuide(Clone)", "next_btn");
-                first.Type("send WindowGuide(Clone) OnOK");
+                first.Lobby("Saved3a");
                 first.Type("quit");
                 Assert.True(first.Exited(10));
             }

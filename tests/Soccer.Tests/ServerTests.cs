@@ -1,5 +1,4 @@
 using System;
-using System.Threading;
 using SocketIO;
 using UnityEngine;
 using Xunit;
@@ -9,17 +8,6 @@ namespace Soccer.Tests
     // Issue 8: the server stand-in, through the client's own CServer and SharpSocketIO.
     public class ServerTests
     {
-        static void Pump(CServer server, Func<bool> done)
-        {
-            var until = DateTime.Now.AddSeconds(15);
-            while (!done() && DateTime.Now < until)
-            {
-                server.Update();
-                Thread.Sleep(10);
-            }
-            Assert.True(done(), "timed out");
-        }
-
         [Fact]
         public void ANewAccountRegistersLogsInAndReadsItsProfile()
         {
@@ -41,17 +29,17 @@ namespace Soccer.Tests
                 try
                 {
                     server.Connect();
-                    Pump(server, () => server.IsLoginReady);
+                    SocketIOTests.Pump(server.socket, () => server.IsLoginReady);
                     server.rq_user_regaccount(string.Empty, string.Empty, 1);
-                    Pump(server, () => signup != null);
+                    SocketIOTests.Pump(server.socket, () => signup != null);
                     Assert.StartsWith("u", game.kDef.sUserID);
 
                     server.rq_user_login_req(game.kDef.sUserID, game.kDef.sUserPW);
-                    Pump(server, () => login != null);
+                    SocketIOTests.Pump(server.socket, () => login != null);
                     Assert.True(server.IsLogined);
 
                     server.Rq_Packet("user:setplayer:req", null, "user:setplayer:res", j => profile = j);
-                    Pump(server, () => profile != null);
+                    SocketIOTests.Pump(server.socket, () => profile != null);
                     Assert.False(profile.HasField("nickname"));
                     Assert.Equal(1, (int)profile["level"].n);
                     Assert.Equal(30000, (int)profile["use_team"].n);
@@ -59,7 +47,7 @@ namespace Soccer.Tests
 
                     server.rq_user_login_req(game.kDef.sUserID, "wrong");
                     login = null;
-                    Pump(server, () => login != null);
+                    SocketIOTests.Pump(server.socket, () => login != null);
                     Assert.NotEqual(0, (int)login["code"].n);
                 }
                 finally

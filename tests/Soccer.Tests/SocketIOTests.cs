@@ -19,7 +19,7 @@ namespace Soccer.Tests
         }
 
         // The game thread's part: one queued event per call, until done or the deadline.
-        static void Pump(SharpSocketIO socket, Func<bool> done, double seconds = 15)
+        internal static void Pump(SharpSocketIO socket, Func<bool> done, double seconds = 15)
         {
             var until = DateTime.Now.AddSeconds(seconds);
             while (!done() && DateTime.Now < until)
