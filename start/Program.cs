@@ -113,20 +113,9 @@ static class Program
 	{
 		GameObject go = GameObject.Find(name);
 		if (go != null) return go;
-		foreach (GameObject r in Player.Roots) {
-			Transform t = FindIn(r.transform, name);
-			if (t != null) return t.gameObject;
-		}
-		return null;
-	}
-
-	static Transform FindIn(Transform t, string name)
-	{
-		if (t.name == name) return t;
-		for (int i = 0; i < t.childCount; i++) {
-			Transform f = FindIn(t.GetChild(i), name);
-			if (f != null) return f;
-		}
+		foreach (GameObject r in Player.Roots)
+			foreach (Transform t in r.GetComponentsInChildren<Transform>(true))
+				if (t.name == name) return t.gameObject;
 		return null;
 	}
 
