@@ -60,5 +60,14 @@ namespace Soccer.Tests
             Assert.Equal(18446744073709551557UL, pass.GetPn());
             Assert.NotEqual(0UL, pass.GeneratePublicKey());
         }
+
+        [Fact]
+        public void ByDefaultThePrivateKeyIsDrawnFromTheWholeGroup()
+        {
+            var pass = new OneTimePass();
+            pass.SetEnv(5, 18446744073709551557);
+
+            Assert.Contains(new[] { pass.GeneratePrivateKey(), pass.GeneratePrivateKey(), pass.GeneratePrivateKey() }, k => k > 1000003);
+        }
     }
 }

@@ -1,5 +1,6 @@
 using System;
 using System.Numerics;
+using System.Security.Cryptography;
 
 namespace OneTimePassNet
 {
@@ -9,10 +10,14 @@ namespace OneTimePassNet
     public class DHK
     {
         private Random mRnd;
+        private RandomNumberGenerator mCsp;
 
+        // Without a given Random the keys come from the cryptographic generator.
         public DHK(Random rnd = null)
         {
-            mRnd = rnd ?? new Random();
+            mRnd = rnd;
+            if (rnd == null)
+                mCsp = RandomNumberGenerator.Create();
         }
 
         // a random number in [min, max)
@@ -21,7 +26,10 @@ namespace OneTimePassNet
             if (max <= min)
                 return min;
             var bytes = new byte[8];
-            mRnd.NextBytes(bytes);
+            if (mRnd != null)
+                mRnd.NextBytes(bytes);
+            else
+                mCsp.GetBytes(bytes);
             return min + BitConverter.ToUInt64(bytes, 0) % (max - min);
         }
 

@@ -21,21 +21,22 @@ namespace OneTimePassNet
             mAse = new ASE();
         }
 
-        public void SetEnv(ulong gn, ulong pn, ulong maxlen = 1000003)
+        // Without a maximum length the private key ranges over the whole group, below pn.
+        public void SetEnv(ulong gn, ulong pn, ulong maxlen = 0)
         {
             mGn = gn;
             mPn = pn;
-            mMaxLen = maxlen > 0 ? maxlen : 1000003;
+            mMaxLen = maxlen > 0 ? maxlen : pn - 1;
             mPvk = mDh.GetRandom(1, mMaxLen);
             mSetEnv = true;
         }
 
-        public void SetEnv(string gn, string pn, string maxlen = "1000003")
+        public void SetEnv(string gn, string pn, string maxlen = "0")
         {
             mGn = (ulong)BigInteger.Parse(gn);
             mPn = (ulong)BigInteger.Parse(pn);
             var x = (ulong)BigInteger.Parse(maxlen);
-            mMaxLen = x > 0 ? x : 1000003;
+            mMaxLen = x > 0 ? x : mPn - 1;
             mPvk = mDh.GetRandom(1, mMaxLen);
             mSetEnv = true;
         }
