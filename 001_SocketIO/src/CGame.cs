@@ -59,10 +59,11 @@ public class CGame : MonoBehaviour
 	
 	void Awake()
 	{
-		// A second copy returns early and skips all setup, leaving the first instance as the only
-		// one in use.
+		// A second copy destroys its object and skips all setup, leaving the first instance as the
+		// only one in use.
 		if (s_instance != null) {
 			Debug.LogError("Cannot have two instances of CGame.");
+			Destroy(gameObject);
 			return;
 		}
 		s_instance = this;
@@ -330,8 +331,8 @@ public class CGame : MonoBehaviour
 	public void Show_Window(string _prefab, Action<string> _callback, string _param="")
 	{
 		if (Root_ui == null) {
-			// The root is looked up by name once and cached; the other Show_ methods rely on it
-			// being set here first.
+			// The root is looked up by name and cached until a scene load destroys it; every Show_
+			// method looks it up again then.
 			Root_ui = GameObject.Find("UI Root (3D)");
 		}
 
@@ -348,6 +349,7 @@ public class CGame : MonoBehaviour
 
 	public void Show_Notice(string _text, Action<string> _callback=null)
 	{
+		if (Root_ui == null) Root_ui = GameObject.Find("UI Root (3D)");
 		GameObject goWindow = Instantiate(Resources.Load("Prefab/WindowNotice"), new Vector3(0, 0, 0), Quaternion.identity) as GameObject;
 		goWindow.transform.parent = Root_ui.transform;
 		goWindow.transform.localPosition = new Vector3(0, 0, 0);
@@ -359,6 +361,7 @@ public class CGame : MonoBehaviour
 
 	public void Show_Notice2(string _text, Vector3 pos, Action<string> _callback=null)
 	{
+		if (Root_ui == null) Root_ui = GameObject.Find("UI Root (3D)");
 		GameObject goWindow = Instantiate(Resources.Load("Prefab/WindowNotice2"), new Vector3(0, 0, 0), Quaternion.identity) as GameObject;
 		goWindow.transform.parent = Root_ui.transform;
 		goWindow.transform.localPosition = pos;
@@ -374,6 +377,7 @@ public class CGame : MonoBehaviour
 		GameObject go1 = GameObject.Find("WindowNotice3(Clone)");
 		if (go1) Destroy(go1);
 
+		if (Root_ui == null) Root_ui = GameObject.Find("UI Root (3D)");
 		GameObject goWindow = Instantiate(Resources.Load("Prefab/WindowNotice3"), new Vector3(0, 0, 0), Quaternion.identity) as GameObject;
 		goWindow.transform.parent = Root_ui.transform;
 		goWindow.transform.localPosition = pos;
@@ -389,6 +393,7 @@ public class CGame : MonoBehaviour
 		GameObject go1 = GameObject.Find("WindowConfirm(Clone)");
 		if (go1) Destroy(go1);
 
+		if (Root_ui == null) Root_ui = GameObject.Find("UI Root (3D)");
 		GameObject goWindow = Instantiate(Resources.Load("Prefab/WindowConfirm"), new Vector3(0, 0, 0), Quaternion.identity) as GameObject;
 		goWindow.transform.parent = Root_ui.transform;
 		goWindow.transform.localPosition = new Vector3(0, 0, 0);
@@ -400,6 +405,7 @@ public class CGame : MonoBehaviour
 
 	public void Show_DisplayPoint(string _prev, int _point, Vector3 _pos, float _time_sec, Color _color)
 	{
+		if (Root_ui == null) Root_ui = GameObject.Find("UI Root (3D)");
 		GameObject goWindow = Instantiate(Resources.Load("Prefab/DisplayPoint"), new Vector3(0, 0, 0), Quaternion.identity) as GameObject;
 		goWindow.transform.parent = Root_ui.transform;
 		goWindow.transform.localPosition = new Vector3(0, 0, 0);

@@ -638,17 +638,16 @@ public class CGameTable : MonoBehaviour
 		int index = 0;
 		bool isOpen = false;
 		StringBuilder sb = new StringBuilder(string.Empty);
-		// Text after the last unquoted '\n' is never added, so the final row needs a trailing
-		// newline.
+		// Text after the last unquoted '\n' is added after the loop, so the final row needs no
+		// trailing newline.
 		for(int i=0; i<text.Length; i++)
 		{
 			char ch = charArray[i];
 
 			if(ch == '\"')
 			{
-				// The character after every quote is read unconditionally, so a quote must not be
-				// the last character of the text.
-				char Penetrate = charArray[i+1];
+				// The character after every quote is read; the end of the text reads as '\n'.
+				char Penetrate = i + 1 < text.Length ? charArray[i+1] : '\n';
 				if(Penetrate == '\"')
 				{
 					// For "" only the second quote is skipped. ch is still '"' and gets appended
@@ -694,6 +693,10 @@ public class CGameTable : MonoBehaviour
 			{
 				sb.Append(ch);
 			}
+		}
+		if(sb.Length > 0)
+		{
+			lines.Add(sb.ToString());
 		}
 		
 		return lines;

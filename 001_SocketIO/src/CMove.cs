@@ -128,7 +128,7 @@ public class CMove : MonoBehaviour {
 				CGameSnd.instance.PlaySound( eSound.hit_b2g );
 			}
 
-			// PlayFx may return null; the fence branch below still reads go.transform.
+			// PlayFx may return null; the fence branch below reads the ball's own position, where the fx is placed.
 			GameObject go = CGameFx.Instance.PlayFx(eFx.fx_ball, transform.position, 1.0f);
 			if (go != null)
 			{
@@ -139,7 +139,7 @@ public class CMove : MonoBehaviour {
 			{
 				if (_speed > 1.0f)
 				{
-					if (IsPosGround_edge (go.transform.position) == true)
+					if (IsPosGround_edge (transform.position) == true)
 					{
 						CGameSnd.instance.PlaySound( eSound.goalarea );
 					}
@@ -289,8 +289,8 @@ public class CMove : MonoBehaviour {
 	}
 
 	void OnCollisionEnter( Collision collision ) {
-		// When CGame disables collisions, contacts are not counted, but OnCollisionExit still
-		// decrements, so the count can go negative.
+		// When CGame disables collisions, contacts are not counted; OnCollisionExit does not take the
+		// count below zero for them.
 		if (CGame.Instance.bColli == false) {
 			return;
 		}
@@ -300,7 +300,7 @@ public class CMove : MonoBehaviour {
 	}
 
 	void OnCollisionExit( Collision collision ) {
-		collision_count--;
+		if( collision_count > 0 ) collision_count--;
 	}
 
 	Vector3 GetReflectVector(Vector3 incomingVector, Vector3 normalVector)

@@ -30,6 +30,7 @@ public class CServer : MonoBehaviour
 	public delegate_login dl_user_login;
 	public delegate_login dl_user_signup;
 	public System.Action<string> dl_database_load;
+	public System.Action<string> dl_database_save;
 
 	private OneTimePassNet.OneTimePass otp = new OneTimePass(); //Random timeProvider = null
 
@@ -339,6 +340,7 @@ public class CServer : MonoBehaviour
 #region database
 	public void rq_database_save(string data, System.Action<string> _func)
 	{
+		dl_database_save = _func;
 		JSONObject _json = new JSONObject();
 		_json.AddField("data", data);
 		instance.Rq_Packet("user:setconf:req", _json, "user:setconf:res", on_database_save);
@@ -350,9 +352,11 @@ public class CServer : MonoBehaviour
 		if (_code != 0)
 		{
 			print("Error : on_database_save " + _code);
+			if (dl_database_save != null) { dl_database_save("error"); }
 			return;
 		}
 		print("Success : on_database_save");
+		if (dl_database_save != null) { dl_database_save("0"); }
 	}
 
 	public void rq_database_load(string UserID, System.Action<string> _func)

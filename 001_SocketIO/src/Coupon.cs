@@ -49,7 +49,6 @@ public class Coupon : MonoBehaviour {
     kCouponGrid.ListClear();
 
     JSONObject items = json.GetField("items");
-    // CouponGrid holds 10 slots, so an 11th item throws IndexOutOfRangeException in ListAdd.
     int count = items.list.Count;
     for (int i = 0; i < count; i++) {
       JSONObject item_json = items.list[i];

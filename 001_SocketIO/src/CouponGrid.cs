@@ -5,7 +5,8 @@ public class CouponGrid : MonoBehaviour {
   public Coupon kCoupon;
 
   /// <summary>
-  /// Fixed at 10 slots. id 0 marks an empty slot, which is why ListAdd stores index + 1.
+  /// 10 slots to start; ListAdd adds one for each item past them. id 0 marks an empty slot, which is
+  /// why ListAdd stores index + 1.
   /// </summary>
   private CouponInfo[] kList = new CouponInfo[10];
   
@@ -26,6 +27,10 @@ public class CouponGrid : MonoBehaviour {
     }
   }
   public void ListAdd(int i, string num, int expire) {
+    if (i >= kList.Length) {
+      System.Array.Resize(ref kList, i + 1);
+      kList[i] = new CouponInfo();
+    }
     kList[i].id = i + 1;
     kList[i].num = num;
     kList[i].expire = expire;

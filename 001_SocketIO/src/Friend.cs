@@ -97,6 +97,7 @@ public class Friend : MonoBehaviour {
         }
         else
         {
+            CGame.Instance.Show_Notice("ERROR : " + _code, null);
         }
     }
 

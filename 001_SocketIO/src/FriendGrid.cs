@@ -66,11 +66,11 @@ public class FriendGrid : MonoBehaviour {
                 {
                     obj.transform.name = info.social_id;
 
-                    // The picture arrives later; obj is captured, so the row may already have been
-                    // destroyed by ClearItem by then.
+                    // The picture arrives later; obj is captured, so a row already destroyed by
+                    // ClearItem by then is skipped.
                     CGame.Instance.kMyFacebook.ProfileImage(info.social_id, (tex) =>
                     {
-                        if (tex != null)
+                        if (tex != null && obj != null)
                         {
                             UITexture p_texture = CGame.Instance.GetChildObj(obj, "image_texture").GetComponent<UITexture>();
                             p_texture.mainTexture = tex;

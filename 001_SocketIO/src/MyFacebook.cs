@@ -117,9 +117,11 @@ public class MyFacebook : MonoBehaviour {
 
     private void ProfilePhotoCallback(IGraphResult result) {
       if (string.IsNullOrEmpty(result.Error) && result.Texture != null) {
-        // On error or no texture, profilePic keeps the previous image (null at first), and the
-        // callback still gets it.
         profilePic = result.Texture;
+      }
+      else {
+        // On error or no texture the callback gets null, not an earlier user's picture.
+        profilePic = null;
       }
 
       if (profilePic_callback != null) {
@@ -134,9 +136,15 @@ public class MyFacebook : MonoBehaviour {
     }
 
     private void GetFriendsCallback(IResult result) {
-      // Result errors are not checked; friendlist is replaced by the "data" array whenever it
-      // parses.
+      // On an error, or a reply without a "data" array, the callback gets null and friendlist is
+      // kept.
       var dict = Json.Deserialize(result.RawResult) as Dictionary<string,object>;
+      if (!string.IsNullOrEmpty(result.Error) || dict == null || !(dict.ContainsKey("data") && dict["data"] is List<object>)) {
+        if (profilePic_friend != null) {
+          profilePic_friend(null);
+        }
+        return;
+      }
       friendlist = (List<object>)dict["data"];
 
       if (profilePic_friend != null) {

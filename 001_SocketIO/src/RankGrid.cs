@@ -278,7 +278,7 @@ public class RankGrid : MonoBehaviour {
 		if(user_snsid != string.Empty)
 		{
 			CGame.Instance.kMyFacebook.ProfileImage(user_snsid, (Texture2D tex)=>{ 
-				if(tex != null)
+				if(tex != null && obj != null)
 				{
 					UITexture face_texture = GetChildObj(obj, "face_texture").GetComponent<UITexture>();
 					face_texture.mainTexture = tex;

@@ -239,9 +239,8 @@ public class Ranking : MonoBehaviour {
 			rank.GetField(ref nation_loose, "lose");
 			
 			// Win rate is rounded down to a whole percent, e.g. 7 wins and 3 losses gives 70. With
-			// 0 wins and 0 losses the result is NaN, and casting it to int gives an undefined
-			// value.
-			int nation_percent = (int)(((float)nation_win / ((float)nation_win + (float)nation_loose)) * 100.0f);
+			// 0 wins and 0 losses it is 0.
+			int nation_percent = nation_win + nation_loose == 0 ? 0 : (int)(((float)nation_win / ((float)nation_win + (float)nation_loose)) * 100.0f);
 
 
 			// 순위

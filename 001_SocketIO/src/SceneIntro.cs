@@ -201,12 +201,14 @@ public class SceneIntro : MonoBehaviour {
 			json.GetField(ref CGame.Instance.kDef.kMyInfo.win_streak, "win_streak");
 
 
-			// The same temp variable is reused, so a missing field carries over the previous
-			// field's value.
+			// The same temp variable is reused; it is emptied before each field, so a missing field
+			// reads as empty.
 			json.GetField(ref temp, "snstype");
 			CGame.Instance.kDef.kMyInfo.social_type = temp;
+			temp = string.Empty;
 			json.GetField(ref temp, "snsid");
 			CGame.Instance.kDef.kMyInfo.social_id = temp;
+			temp = string.Empty;
 			json.GetField(ref temp, "nationcode");
 			CGame.Instance.kDef.kMyInfo.country = temp;
 			

@@ -652,9 +652,9 @@ public class SceneLobby : MonoBehaviour {
         json.GetField(ref _matchid, "matchid");
 
         
-        // bMatchingSuccess stays false here, so a CancelMatching still pending from OnSelectMode
-        // can still hide the panel and leave the match before the scene change.
-        bMatchingSuccess = false;
+        // Set here, so a CancelMatching still pending from OnSelectMode does not hide the panel and
+        // leave the match before the scene change.
+        bMatchingSuccess = true;
 
         // The opponent image is cleared first so that a texture left over from an earlier match is
         // not shown while this opponent's profile loads.

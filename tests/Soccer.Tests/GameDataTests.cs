@@ -120,6 +120,18 @@ namespace Soccer.Tests
         }
 
         [Fact]
+        public void ANoticeAfterASceneLoadGoesUnderTheNewSceneUiRoot()
+        {
+            UnityEngine.Object.DestroyImmediate(game.Root_ui);
+            var root = new GameObject("UI Root (3D)");
+
+            game.Show_Notice("Please check your network connection.");
+
+            Assert.Same(root, game.Root_ui);
+            Assert.Equal(1, root.transform.childCount);
+        }
+
+        [Fact]
         public void AMatchNeedsGoldForHalfItsPrize()
         {
             game.kDef.kMyMatch.match_type = (int)eMatch_ID.Martch_3;

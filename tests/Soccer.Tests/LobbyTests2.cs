@@ -99,6 +99,54 @@ namespace Soccer.Tests
         }
 
         [Fact]
+        public void ElevenCouponsAllGetARow()
+        {
+            GameWorld.Get();
+            var scroll = new UnityEngine.GameObject("CouponScroll");
+            scroll.AddComponent<UIScrollView>();
+            var grid = new UnityEngine.GameObject("CouponGrid11").AddComponent<CouponGrid>();
+            grid.transform.parent = scroll.transform;
+            grid.gameObject.AddComponent<UIGrid>();
+            typeof(CouponGrid).GetMethod("Start", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).Invoke(grid, null);
+            grid.item = new UnityEngine.GameObject("coupon_item");
+            foreach (string label in new[] { "num_label", "expire_label" })
+                new UnityEngine.GameObject(label).AddComponent<UILabel>().transform.parent = grid.item.transform;
+            var coupon = new UnityEngine.GameObject("Coupon").AddComponent<Coupon>();
+            coupon.kCouponGrid = grid;
+            var items = new List<string>();
+            for (int i = 0; i < 11; i++)
+                items.Add("{\"num\":\"C-" + i + "\",\"expire\":\"3600\"}");
+            try
+            {
+                coupon.on_coupon_list(new JSONObject("{\"code\":0,\"items\":[" + string.Join(",", items) + "]}"));
+                Assert.Equal(11, grid.transform.childCount);
+            }
+            finally
+            {
+                UnityEngine.Object.DestroyImmediate(scroll);
+                UnityEngine.Object.DestroyImmediate(grid.item);
+                UnityEngine.Object.DestroyImmediate(coupon.gameObject);
+            }
+        }
+
+        class FailedResult : Facebook.Unity.IResult
+        {
+            public string Error { get { return "network down"; } }
+            public bool Cancelled { get { return false; } }
+            public string RawResult { get { return "{\"error\":{\"message\":\"network down\"}}"; } }
+        }
+
+        [Fact]
+        public void AFailedFriendsRequestStillAnswersItsCaller()
+        {
+            MyFacebook fb = GameWorld.Get().kMyFacebook;
+            string answer = "none";
+            fb.GetFriends(string.Empty, r => answer = r);
+            typeof(MyFacebook).GetMethod("GetFriendsCallback", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).Invoke(fb, new object[] { new FailedResult() });
+            Assert.Null(answer);
+        }
+
+        [Fact]
         public void WithoutAFacebookAccountTheFriendsButtonsSignInIsCancelledAndNothingElseHappens()
         {
             int port;

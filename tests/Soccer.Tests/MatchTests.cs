@@ -42,9 +42,14 @@ namespace Soccer.Tests
             using (var a = Run.Player(port, "Striker1"))
             using (var b = Run.Player(port, "Keeper22"))
             {
+                // b joins 26 s after a: the match starts shortly before a's 30-second matching timeout,
+                // which must not end it
                 a.Type("send SceneLobby OnSelectMode item1");
+                System.Threading.Thread.Sleep(26000);
                 b.Type("send SceneLobby OnSelectMode item1");
-                bool aFirst = a.Expect("PlayAct.PlayStart (First|Second)", 40).Groups[1].Value == "First";
+                Match start = a.Expect("PlayAct.PlayStart (First|Second)|(match:end:req)", 40);
+                Assert.False(start.Groups[2].Success, "the matching timeout ended the started match");
+                bool aFirst = start.Groups[1].Value == "First";
                 Run x = aFirst ? a : b, y = aFirst ? b : a;
                 string winner = aFirst ? "Keeper22" : "Striker1";
                 for (int goal = 0; goal < 2; goal++)
@@ -211,6 +216,20 @@ namespace Soccer.Tests
             Call(piece, "Update");
             Assert.Equal(end, piece.transform.position);
             Assert.Equal(0f, piece.moveSpeed);
+        }
+
+        [Fact]
+        public void AContactBegunWhileCollisionsAreOffDoesNotHideTheNextOne()
+        {
+            CMove piece = Piece("player_l_3"), other = Piece("player_r_3");
+            Action<string> contact = m => typeof(CMove).GetMethod(m, Own).Invoke(piece, new object[] { Hit(other, Right) });
+            game.bColli = false;
+            contact("OnCollisionEnter");
+            game.bColli = true;
+            contact("OnCollisionExit");
+            contact("OnCollisionEnter");
+            game.CollisionArray.Clear();
+            Assert.Equal(1, Get(piece, "collision_count"));
         }
 
         [Fact]

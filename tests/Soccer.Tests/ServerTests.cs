@@ -45,6 +45,11 @@ namespace Soccer.Tests
                     Assert.Equal(30000, (int)profile["use_team"].n);
                     Assert.Equal(1, (int)profile["loginfirst"].n);
 
+                    string saved = null;
+                    server.rq_database_save("conf", r => saved = r);
+                    SocketIOTests.Pump(server.socket, () => saved != null);
+                    Assert.Equal("0", saved);
+
                     server.rq_user_login_req(game.kDef.sUserID, "wrong");
                     login = null;
                     SocketIOTests.Pump(server.socket, () => login != null);

@@ -129,6 +129,28 @@ namespace Soccer.Tests
         }
 
         [Fact]
+        public void AnUnansweredPingRaisesOneDisconnectAndDestroyingTheOpenSocketReturns()
+        {
+            int port;
+            using (Run.Server(out port, "tests/Soccer.Tests/socketio-server.js"))
+            {
+                var socket = NewSocket();
+                socket.pingInterval = 0.2f;
+                socket.pingTimeout = 0.5f;
+                int disconnects = 0;
+                socket.On("disconnect", e => disconnects++);
+                socket.Connect(Run.Url(port) + "&nopong=1", 10);
+                Pump(socket, () => disconnects > 0);
+                for (var until = DateTime.Now.AddSeconds(0.4); DateTime.Now < until; Thread.Sleep(10))
+                    socket.ProccessNetworkEvent();
+                Assert.Equal(1, disconnects);
+
+                var destroy = System.Threading.Tasks.Task.Run(() => UnityEngine.Object.DestroyImmediate(socket.gameObject));
+                Assert.True(destroy.Wait(5000), "OnDestroy did not return");
+            }
+        }
+
+        [Fact]
         public void ARefusedPortEndsInConnectTimeout()
         {
             var socket = NewSocket();

@@ -55,13 +55,14 @@ namespace Soccer.Tests
         }
 
         [Fact]
-        public void LineSplitKeepsAQuotedNewline()
+        public void LineSplitKeepsAQuotedNewlineAndAQuoteThatEndsTheText()
         {
             var table = new GameObject("Tables").AddComponent<CGameTable>();
 
             var lines = table.LineSplit("iID\tEnglish\n1\t\"two\nlines\"\n2\tend\n");
 
             Assert.Equal(new[] { "iID\tEnglish", "1\ttwo\nlines", "2\tend" }, lines);
+            Assert.Equal(new[] { "iID\tEnglish", "3\tlast" }, table.LineSplit("iID\tEnglish\n3\t\"last\""));
         }
     }
 }

@@ -85,6 +85,8 @@ namespace SocketIO
 
 		public void OnDestroy()
 		{
+			// Close clears connecting, so the thread loop ends and Join returns.
+			Close();
 			if (networkThread != null)
 				networkThread.Join();
 		}
@@ -222,7 +224,8 @@ namespace SocketIO
             // The ack is registered under the same incremented packetId that is sent. With data
             // the payload is ["ev",{...}].
             EmitMessage(++packetId, string.Format("[\"{0}\"]", ev));
-			ackList.Add(new Ack(packetId, action));
+			lock (ackList)
+				ackList.Add(new Ack(packetId, action));
 		}
 
 		public void Emit(string ev, JSONObject data)
@@ -232,7 +235,8 @@ namespace SocketIO
 
         public void Emit(string ev, JSONObject data, Action<JSONObject> action) {
             EmitMessage(++packetId, string.Format("[\"{0}\",{1}]", ev, data));
-			ackList.Add(new Ack(packetId, action));
+			lock (ackList)
+				ackList.Add(new Ack(packetId, action));
 		}
 
 		/// <summary>
@@ -258,13 +262,16 @@ namespace SocketIO
 			while(ackQueue.Dequeue(out packet))
 				InvokeAck(packet);
 
-			if (ackList.Count == 0)
-				return;
-			
-			if (DateTime.Now.Subtract(ackList[0].time).TotalSeconds < ackExpirationTime)
-				return;
-	
-			ackList.RemoveAt(0);
+			lock (ackList)
+			{
+				if (ackList.Count == 0)
+					return;
+
+				if (DateTime.Now.Subtract(ackList[0].time).TotalSeconds < ackExpirationTime)
+					return;
+
+				ackList.RemoveAt(0);
+			}
 		}
 
 		/// <summary>
@@ -298,7 +305,7 @@ namespace SocketIO
 
 		/// <summary>
 		/// Sends an engine PING every pingInterval seconds. If no reply arrives within pingTimeout
-		/// after the ping, it queues "disconnect".
+		/// after the ping, it queues "disconnect" once and ends that ping.
 		/// </summary>
 		private void ProcessPing(WebSocket webSocket)
 		{
@@ -322,6 +329,7 @@ namespace SocketIO
 				{
 		// disconnect event
 					eventQueue.Enqueue(new SocketIOEvent("disconnect"));
+					thPinging = false;
 				}
 			}
 		}
@@ -520,6 +528,7 @@ namespace SocketIO
 			// ACK
 			if(packet.socketPacketType == SocketPacketType.ACK)
 			{
+				lock (ackList)
 				for(int i = 0; i < ackList.Count; i++)
 				{	
 					if(ackList[i].packetId != packet.id)
@@ -565,6 +574,7 @@ namespace SocketIO
 
 		private void InvokeAck(Packet packet)
 		{
+			lock (ackList)
 			for(int i = 0; i < ackList.Count; i++)
 			{	
 				if(ackList[i].packetId != packet.id)
