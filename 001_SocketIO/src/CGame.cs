@@ -55,7 +55,16 @@ public class CGame : MonoBehaviour
 
 	public bool bColli = true;
 	public ArrayList CollisionArray = new ArrayList();
-	public GameObject Root_ui;
+	// The UI root is looked up by name and cached until a scene load destroys it; the next read
+	// then looks it up again.
+	private GameObject root_ui;
+	public GameObject Root_ui {
+		get {
+			if (root_ui == null) root_ui = GameObject.Find("UI Root (3D)");
+			return root_ui;
+		}
+		set { root_ui = value; }
+	}
 	
 	void Awake()
 	{
@@ -330,12 +339,6 @@ public class CGame : MonoBehaviour
 
 	public void Show_Window(string _prefab, Action<string> _callback, string _param="")
 	{
-		if (Root_ui == null) {
-			// The root is looked up by name and cached until a scene load destroys it; every Show_
-			// method looks it up again then.
-			Root_ui = GameObject.Find("UI Root (3D)");
-		}
-
 		GameObject goWindow = Instantiate(Resources.Load(_prefab), new Vector3(0, 0, 0), Quaternion.identity) as GameObject;
 		// The window is re-parented and its local transform reset so it sits at the root origin at
 		// unit scale regardless of where it was instantiated.
@@ -349,7 +352,6 @@ public class CGame : MonoBehaviour
 
 	public void Show_Notice(string _text, Action<string> _callback=null)
 	{
-		if (Root_ui == null) Root_ui = GameObject.Find("UI Root (3D)");
 		GameObject goWindow = Instantiate(Resources.Load("Prefab/WindowNotice"), new Vector3(0, 0, 0), Quaternion.identity) as GameObject;
 		goWindow.transform.parent = Root_ui.transform;
 		goWindow.transform.localPosition = new Vector3(0, 0, 0);
@@ -361,7 +363,6 @@ public class CGame : MonoBehaviour
 
 	public void Show_Notice2(string _text, Vector3 pos, Action<string> _callback=null)
 	{
-		if (Root_ui == null) Root_ui = GameObject.Find("UI Root (3D)");
 		GameObject goWindow = Instantiate(Resources.Load("Prefab/WindowNotice2"), new Vector3(0, 0, 0), Quaternion.identity) as GameObject;
 		goWindow.transform.parent = Root_ui.transform;
 		goWindow.transform.localPosition = pos;
@@ -377,7 +378,6 @@ public class CGame : MonoBehaviour
 		GameObject go1 = GameObject.Find("WindowNotice3(Clone)");
 		if (go1) Destroy(go1);
 
-		if (Root_ui == null) Root_ui = GameObject.Find("UI Root (3D)");
 		GameObject goWindow = Instantiate(Resources.Load("Prefab/WindowNotice3"), new Vector3(0, 0, 0), Quaternion.identity) as GameObject;
 		goWindow.transform.parent = Root_ui.transform;
 		goWindow.transform.localPosition = pos;
@@ -393,7 +393,6 @@ public class CGame : MonoBehaviour
 		GameObject go1 = GameObject.Find("WindowConfirm(Clone)");
 		if (go1) Destroy(go1);
 
-		if (Root_ui == null) Root_ui = GameObject.Find("UI Root (3D)");
 		GameObject goWindow = Instantiate(Resources.Load("Prefab/WindowConfirm"), new Vector3(0, 0, 0), Quaternion.identity) as GameObject;
 		goWindow.transform.parent = Root_ui.transform;
 		goWindow.transform.localPosition = new Vector3(0, 0, 0);
@@ -405,7 +404,6 @@ public class CGame : MonoBehaviour
 
 	public void Show_DisplayPoint(string _prev, int _point, Vector3 _pos, float _time_sec, Color _color)
 	{
-		if (Root_ui == null) Root_ui = GameObject.Find("UI Root (3D)");
 		GameObject goWindow = Instantiate(Resources.Load("Prefab/DisplayPoint"), new Vector3(0, 0, 0), Quaternion.identity) as GameObject;
 		goWindow.transform.parent = Root_ui.transform;
 		goWindow.transform.localPosition = new Vector3(0, 0, 0);

@@ -139,16 +139,14 @@ public class MyFacebook : MonoBehaviour {
       // On an error, or a reply without a "data" array, the callback gets null and friendlist is
       // kept.
       var dict = Json.Deserialize(result.RawResult) as Dictionary<string,object>;
-      if (!string.IsNullOrEmpty(result.Error) || dict == null || !(dict.ContainsKey("data") && dict["data"] is List<object>)) {
-        if (profilePic_friend != null) {
-          profilePic_friend(null);
-        }
-        return;
+      object data = null;
+      bool ok = string.IsNullOrEmpty(result.Error) && dict != null && dict.TryGetValue("data", out data) && data is List<object>;
+      if (ok) {
+        friendlist = (List<object>)data;
       }
-      friendlist = (List<object>)dict["data"];
 
       if (profilePic_friend != null) {
-        profilePic_friend(result.RawResult);
+        profilePic_friend(ok ? result.RawResult : null);
       }
     }
 
