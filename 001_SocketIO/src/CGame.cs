@@ -158,12 +158,12 @@ public class CGame : MonoBehaviour
 
 	void OnApplicationPause(bool pauseStatus) {
 			if (pauseStatus) {
-				fTime_pause = Time.time;
+				fTime_pause = Time.realtimeSinceStartup;
 			}
 			else {
 				// Measures how long the app was in the background; only pauses over 30 seconds are
 				// logged.
-				float f = Time.time - fTime_pause;
+				float f = Time.realtimeSinceStartup - fTime_pause;
 				if (f > 30) {
 					Debug.Log("fTime_pause " + f);
 				}

@@ -364,11 +364,9 @@ public class CGameTable : MonoBehaviour
 			infoData[i-1].sPrice_type		= values[7];
 			infoData[i-1].iPrice_value		= int.Parse(values[8]);
 			infoData[i-1].sDesc				= values[9];
-
-			// Assigned inside the loop, so the field stays null when no data row is parsed. A
-			// later InitTableData then reads the file again.
-			kInfo_shop = infoData;
 		}
+		// Assigned after the loop, so a file with only its header row still gives an array.
+		kInfo_shop = infoData;
 	}
 
 	public	TableInfo_purchase	GetTableInfo_purchase( int iSourceID)
@@ -412,9 +410,8 @@ public class CGameTable : MonoBehaviour
 			infoData[i-1].sMarket3					= values[7];
 			infoData[i-1].sMarket3_money_type		= values[8];
 			infoData[i-1].sMarket3_money_value		= values[9];
-
-			kInfo_purchase = infoData;
 		}
+		kInfo_purchase = infoData;
 	}
 
 	public	TableInfo_levelup	GetTableInfo_levelup( int iSourceID)
@@ -452,9 +449,8 @@ public class CGameTable : MonoBehaviour
 			infoData[i-1].iExp						= int.Parse(values[1]);
 			infoData[i-1].stitle					= values[2];
 			infoData[i-1].icon						= values[3];
-
-			kInfo_levelup = infoData;
 		}
+		kInfo_levelup = infoData;
 	}
 
 	public	TableInfo_matchtype	GetTableInfo_matchtype( int iSourceID)
@@ -495,9 +491,8 @@ public class CGameTable : MonoBehaviour
 			infoData[i-1].iLoseExp					= int.Parse(values[4]);
 			infoData[i-1].iWinGoal					= int.Parse(values[5]);
 			infoData[i-1].image						= values[6];
-
-			kInfo_matchtype = infoData;
 		}
+		kInfo_matchtype = infoData;
 	}
 
 	public	TableInfo_formation	GetTableInfo_formation( int iSourceID)
@@ -544,9 +539,8 @@ public class CGameTable : MonoBehaviour
 			infoData[i-1].Y_4						= float.Parse(values[9]);
 			infoData[i-1].X_5						= float.Parse(values[10]);
 			infoData[i-1].Y_5						= float.Parse(values[11]);
-
-			kInfo_formation = infoData;
 		}
+		kInfo_formation = infoData;
 	}
 
 	public	TableInfo_country	GetTableInfo_country( int iSourceID)
@@ -598,16 +592,15 @@ public class CGameTable : MonoBehaviour
 			// a name are stripped here.
 			infoData[i-1].name = infoData[i-1].name.Replace("\"", "");
 			infoData[i-1].image						= values[3];
-
-			kInfo_country = infoData;
 		}
+		kInfo_country = infoData;
 	}
 
 	public void ReadCSV()
 	{
-		StreamReader aReader = new StreamReader ("csvtest.txt", Encoding.GetEncoding("euc-kr"));
-		List<string> allLines = LineSplit( aReader.ReadToEnd() );
-		aReader.Close();
+		List<string> allLines;
+		using (StreamReader aReader = new StreamReader ("csvtest.txt", Encoding.GetEncoding("euc-kr")))
+			allLines = LineSplit( aReader.ReadToEnd() );
 		
 		for(int i=0; i<allLines.Count; i++)
 		{

@@ -476,6 +476,9 @@ public class SceneLobby : MonoBehaviour {
 			return;
 		}
 
+		// A click during matching is ignored, so match_type stays as the join request reads it.
+		if (bMatching) return;
+
         // match_type is first set to Martch_1 as a default. An unknown item name returns early,
         // but that default has already been written.
         CGame.Instance.kDef.kMyMatch.match_type = (int)eMatch_ID.Martch_1;
@@ -508,9 +511,6 @@ public class SceneLobby : MonoBehaviour {
             return;
         }
 
-		// The guard comes after match_type is written, so a second click during matching can
-		// change match_type before rq_match_join reads it 2 seconds later.
-		if (bMatching) return;
 		bMatching = true;
         bMatchingSuccess = false;
 

@@ -2,6 +2,7 @@ using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
 using System.Text;
+using System.Globalization;
 
 /// <summary>
 /// Scene : Play
@@ -560,8 +561,8 @@ public class ScenePlay : MonoBehaviour {
 				if(CGame.Instance.bOfflinePractice == true)
 				{
 					// offline
-					if((obj != null && Turn_player == 0 && ((Object)obj).name.Contains("player_l")) ||
-					   (obj != null && Turn_player == 1 && ((Object)obj).name.Contains("player_r")))
+					if((obj != null && Turn_player == My_puid && ((Object)obj).name.Contains("player_l")) ||
+					   (obj != null && Turn_player == Ot_puid && ((Object)obj).name.Contains("player_r")))
 					{
 							bCollider = true;
 					}
@@ -908,13 +909,13 @@ public class ScenePlay : MonoBehaviour {
 				kIndicator_old.distance	!= kIndicator.distance)
 			{
 				string target_name = kIndicator.shooter;
-				string targetpos_x = kIndicator.x.ToString();
-				string targetpos_y = kIndicator.y.ToString();
-				string targetpos_z = kIndicator.z.ToString();
-				string dummy_x = kIndicator.direc_x.ToString();
-				string dummy_y = kIndicator.direc_y.ToString();
-				string dummy_z = kIndicator.direc_z.ToString();
-				string distance = kIndicator.distance.ToString();
+				string targetpos_x = kIndicator.x.ToString(CultureInfo.InvariantCulture);
+				string targetpos_y = kIndicator.y.ToString(CultureInfo.InvariantCulture);
+				string targetpos_z = kIndicator.z.ToString(CultureInfo.InvariantCulture);
+				string dummy_x = kIndicator.direc_x.ToString(CultureInfo.InvariantCulture);
+				string dummy_y = kIndicator.direc_y.ToString(CultureInfo.InvariantCulture);
+				string dummy_z = kIndicator.direc_z.ToString(CultureInfo.InvariantCulture);
+				string distance = kIndicator.distance.ToString(CultureInfo.InvariantCulture);
 				rq_match_data((int)PlayAct.Control, target_name, targetpos_x, targetpos_y, targetpos_z, dummy_x, dummy_y, dummy_z, distance, string.Empty);
 			}
 			
@@ -1751,7 +1752,7 @@ public class ScenePlay : MonoBehaviour {
 		
 		if(CGame.Instance.bOfflinePractice == true)
 		{
-			if(Turn_player == 0 )
+			if(Turn_player == My_puid)
 			{
 				player_l_1_turn.SetActive(true);
 				player_l_2_turn.SetActive(true);
@@ -2322,10 +2323,10 @@ public class ScenePlay : MonoBehaviour {
 			{
 				// 서로 볼을 보고 있으므로 float 값은 (-)처리하여 동기시킴
 				float pos_x, pos_y, pos_z, power;
-				if(float.TryParse(Match_r.param5, out pos_x) == false ||
-				   float.TryParse(Match_r.param6, out pos_y) == false ||
-				   float.TryParse(Match_r.param7, out pos_z) == false ||
-				   float.TryParse(Match_r.param8, out power) == false)
+				if(float.TryParse(Match_r.param5, NumberStyles.Float, CultureInfo.InvariantCulture, out pos_x) == false ||
+				   float.TryParse(Match_r.param6, NumberStyles.Float, CultureInfo.InvariantCulture, out pos_y) == false ||
+				   float.TryParse(Match_r.param7, NumberStyles.Float, CultureInfo.InvariantCulture, out pos_z) == false ||
+				   float.TryParse(Match_r.param8, NumberStyles.Float, CultureInfo.InvariantCulture, out power) == false)
 					break;
 				
 				Vector3 direction = new Vector3( -pos_x, pos_y, pos_z );

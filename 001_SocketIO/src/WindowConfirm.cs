@@ -16,6 +16,7 @@ public class WindowConfirm : CWindow
 	{
 		base.Show(null, _callback);
 
+		m_title_label.text = _title;
 		m_text_label.text = _text;
 
 		// depth 설정

@@ -94,8 +94,10 @@ public class WindowCountryGrid : MonoBehaviour
 	// 버튼 DISABLE
 	public void Reset_item(int _id)
 	{		
-		// Searches the whole scene by GameObject name; if nothing matches, nothing changes.
-		GameObject ui = GameObject.Find(_id.ToString());
+		// Items are named by country code. Searches the whole scene by GameObject name; if nothing
+		// matches, nothing changes.
+		CountryInfo kStat = GetItem(_id);
+		GameObject ui = kStat != null ? GameObject.Find(kStat.code) : null;
 
 		if (ui != null)
 		{		    

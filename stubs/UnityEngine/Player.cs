@@ -253,6 +253,8 @@ namespace UnityEngine
 	{
 		public static float time { get; internal set; }
 		public static float deltaTime { get; internal set; }
+		static readonly System.Diagnostics.Stopwatch clock = System.Diagnostics.Stopwatch.StartNew();
+		public static float realtimeSinceStartup { get { return (float)clock.Elapsed.TotalSeconds; } }
 	}
 
 	// Fed by Player.KeyPress/MouseDown/MouseMove/MouseUp; presses and releases last one frame.

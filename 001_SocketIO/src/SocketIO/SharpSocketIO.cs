@@ -221,11 +221,11 @@ namespace SocketIO
 		}
 
         public void Emit(string ev, Action<JSONObject> action) {
-            // The ack is registered under the same incremented packetId that is sent. With data
-            // the payload is ["ev",{...}].
-            EmitMessage(++packetId, string.Format("[\"{0}\"]", ev));
+            // The ack is registered under the incremented packetId before it is sent, so a quick
+            // reply finds it. With data the payload is ["ev",{...}].
 			lock (ackList)
-				ackList.Add(new Ack(packetId, action));
+				ackList.Add(new Ack(++packetId, action));
+            EmitMessage(packetId, string.Format("[\"{0}\"]", ev));
 		}
 
 		public void Emit(string ev, JSONObject data)
@@ -234,9 +234,9 @@ namespace SocketIO
 		}
 
         public void Emit(string ev, JSONObject data, Action<JSONObject> action) {
-            EmitMessage(++packetId, string.Format("[\"{0}\",{1}]", ev, data));
 			lock (ackList)
-				ackList.Add(new Ack(packetId, action));
+				ackList.Add(new Ack(++packetId, action));
+            EmitMessage(packetId, string.Format("[\"{0}\",{1}]", ev, data));
 		}
 
 		/// <summary>
