@@ -8,7 +8,7 @@ const io = require('socket.io')(http, { pingTimeout: 60000, serveClient: false }
 
 // The client's tables (tab-separated, header row); a row is an object keyed by the header names.
 function table(name) {
-	const lines = fs.readFileSync(path.join(__dirname, '../../001_SocketIO/Resources/table', name + '.txt'), 'utf8').split('\n');
+	const lines = fs.readFileSync(path.join(__dirname, '../../Soccer/Resources/table', name + '.txt'), 'utf8').split('\n');
 	const head = lines[0].split('\t').map(s => s.trim());
 	return lines.slice(1).map(l => l.split('\t').map(s => s.trim())).filter(v => v[0])
 		.map(v => { const o = {}; head.forEach((h, i) => o[h] = /^-?\d+$/.test(v[i]) ? +v[i] : v[i]); return o; });
