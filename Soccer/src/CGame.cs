@@ -328,7 +328,7 @@ public class CGame : MonoBehaviour
 	public GameObject GetRaycastObject2D()
 	{
 		GameObject rt = null;
-		Vector2 pos = (Vector2)Camera.main.ScreenToWorldPoint(Input.mousePosition);
+		Vector2 pos = Camera.main.ScreenToWorldPoint(Input.mousePosition);
 		// A zero-length 2D raycast picks the collider that contains the touch point.
 		RaycastHit2D hit = Physics2D.Raycast(pos, Vector2.zero, 0f);
 		if (hit.collider != null) {
@@ -418,8 +418,7 @@ public class CGame : MonoBehaviour
 		print("OnServer_notice " + _rt);
 		// The message format is "seconds#text"; a missing '#' or a non-numeric first part throws.
 		string[] tt = _rt.Split(new Char[] {'#'});
-		float time = 5;
-		time = Convert.ToSingle(tt[0]);
+		float time = Convert.ToSingle(tt[0]);
 		string text = tt[1];
 		// Server notices are not shown in scene 0.
 		if (CurrentSceneNumber != 0) Instance.Show_Notice3(text, time, new Vector3(0, 490, 0), null);
@@ -597,8 +596,6 @@ public class CGame : MonoBehaviour
 			// halves the speed before friction, while a glancing hit keeps it.
 			float value = Vector3.Dot(p1.moveDir, moveDir2);
 			float value_abs = Mathf.Abs(value);
-			float p1p1 = p1.moveBounce;
-			if (p1p1 > 1) p1p1 = 1;
 			float p1p2 = (p1.moveBounce + moveBounce2*mass_ratio) / 2;
 			if (p1p2 > 1) p1p2 = 1;
 

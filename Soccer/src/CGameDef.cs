@@ -165,8 +165,6 @@ public class CGameDef : MonoBehaviour
 
   public int IsCanMatch()
   {
-	  int type = CGame.Instance.kDef.kMyMatch.match_type;
-	  TableInfo_matchtype rt = CGame.Instance.kTable.GetTableInfo_matchtype(type);
 		int prize = GetMatchPrize();
 		// Returns -1 when the player has less gold than half the prize, 0 otherwise.
 		if (CGame.Instance.kDef.kMyInfo.IsCanMoney("gold", prize/2) == false) {

@@ -628,7 +628,6 @@ public class CGameTable : MonoBehaviour
 		char[] charArray = text.ToCharArray();
 		List<string> lines = new List<string>();
 		
-		int index = 0;
 		bool isOpen = false;
 		StringBuilder sb = new StringBuilder(string.Empty);
 		// Text after the last unquoted '\n' is added after the loop, so the final row needs no
@@ -675,7 +674,6 @@ public class CGameTable : MonoBehaviour
 				{
 					lines.Add(sb.ToString());
 					sb.Remove(0, sb.Length);
-					index++;
 				}
 			}
 			else if(ch == '\r' && isOpen == false)

@@ -209,12 +209,10 @@ public class CMove : MonoBehaviour {
 		// 이동
 		if(bMove == false) return;
 
-		float tempspeed;
 		float curTime = Time.time - startTime;
 		// Both speed and distance are derived from elapsed time since MoveStart rather than
 		// per-frame deltas, so frame rate does not change the travel.
-		tempspeed = speed_start - (curTime * moveDrag );
-		moveSpeed = tempspeed;
+		moveSpeed = speed_start - (curTime * moveDrag );
 
 		// distance
 		distance_cur = GetTotalDistance(curTime, speed_start, moveDrag);

@@ -429,7 +429,7 @@ public class CServer : MonoBehaviour
 		}
 
 		CallbackFunction _func = CallbackFunctions[_packet];
-		if (!(_func == null)) { _func(_e.data); }
+		if (_func != null) { _func(_e.data); }
 	}
 
 	void On_Packet_test(SocketIOEvent _e)

@@ -34,7 +34,7 @@ public class Charge : MonoBehaviour {
 			bVideoActive = true;
 		}
 		else {
-			view1_3_btn_label.text = "" + CGame.Instance.kTime.GetRemainTime(CGame.Instance.kDef.RewardVideoTime);
+			view1_3_btn_label.text = CGame.Instance.kTime.GetRemainTime(CGame.Instance.kDef.RewardVideoTime);
 			bVideoActive = false;
 		}
 	}
@@ -47,7 +47,7 @@ public class Charge : MonoBehaviour {
 			bVideoActive = true;
 		}
 		else {
-			view1_3_btn_label.text = "" + CGame.Instance.kTime.GetRemainTime(CGame.Instance.kDef.RewardVideoTime);
+			view1_3_btn_label.text = CGame.Instance.kTime.GetRemainTime(CGame.Instance.kDef.RewardVideoTime);
 			bVideoActive = false;
 		}
 	}

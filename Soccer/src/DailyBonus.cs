@@ -17,8 +17,6 @@ public class DailyBonus : MonoBehaviour {
     top_title_label.text = CGame.Instance.GetText(10018);
     top_comment_label.text = CGame.Instance.GetText(20016);
 
-    TableInfo_item info = CGame.Instance.kTable.GetTableInfo_item(item_code);
-
     UILabel label = CGame.Instance.GetChildObj(gameObject, "item_label").GetComponent<UILabel>();
     label.text = _item_comment;
 

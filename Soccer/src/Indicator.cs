@@ -80,8 +80,7 @@ public class Indicator : MonoBehaviour
 
         // The arrow points from the finger's world position back toward the dummy, the reverse of
         // the drag.
-        Vector3 dir = dummy.transform.position - screenpos;
-        directon = dir;
+        directon = dummy.transform.position - screenpos;
         // Doubled and then capped, for example a finger 1.5 units away gives length 3, and 4 units
         // away gives 8, which is cut to 5.
         float dist = Vector3.Distance(thepos, screenpos) * 2.0f;

@@ -96,7 +96,6 @@ public class Message : MonoBehaviour {
 
 
 	public void rq_mail_count() { 
-		JSONObject json = new JSONObject();
 		CServer.instance.Rq_Packet ("mail:count:req", null, "mail:count:res", on_mail_count);
 	}
 
@@ -114,7 +113,6 @@ public class Message : MonoBehaviour {
 
 
 	public void rq_mail_list() { 
-		JSONObject json = new JSONObject();
 		CServer.instance.Rq_Packet ("mail:list:req", null, "mail:list:res", on_mail_list);
 	}
 

@@ -63,8 +63,7 @@ public class MessageGrid : MonoBehaviour {
 				TableInfo_item m_info = CGame.Instance.kTable.GetTableInfo_item( k.item_code );
 
 				UITexture t_image = CGame.Instance.GetChildObj( m_item, "image_texture" ).GetComponent<UITexture>();
-				Texture2D test = CGame.Instance.GetResourceImage( m_info.sIcon );
-				t_image.mainTexture = test;
+				t_image.mainTexture = CGame.Instance.GetResourceImage( m_info.sIcon );
 
 
 				UILabel t_image_label = CGame.Instance.GetChildObj( m_item, "comment_label" ).GetComponent<UILabel>();

@@ -60,7 +60,7 @@ public class MyInfo : MonoBehaviour {
 
 		m_level.text = m_info.level.ToString();
 		// Fraction of the bar to fill. For example, exp 30 of exp_max 120 gives 0.25.
-		m_exp.value = (float)m_info.exp / (float)m_info.exp_max;
+		m_exp.value = (float)m_info.exp / m_info.exp_max;
 		// The rank name and rank icon are both derived from the level.
 		m_rank.text = CGame.Instance.kDef.GetRankName( m_info.level );
 
@@ -73,7 +73,7 @@ public class MyInfo : MonoBehaviour {
 		// Skipping this at zero games avoids dividing by zero and shows 0 %. Wins are scaled by
 		// 100 before the integer division, so 2 wins of 3 games gives 66, truncated.
 		if (game_count > 0)
-			win_per = (int)((m_info.win * 100) / game_count);
+			win_per = (m_info.win * 100) / game_count;
 
 		m_win.text = m_info.win.ToString() + " of " + game_count.ToString();
 		m_win_per.text = win_per.ToString() + " %";

@@ -279,7 +279,7 @@ public class SceneIntro : MonoBehaviour {
 			int item_code = System.Convert.ToInt32(temp_itemcode);
 			int item_count = System.Convert.ToInt32(temp_count);
 			
-			int temp_use = CGame.Instance.kDef.kMyInfo.Product_add_count(item_code, item_count);
+			CGame.Instance.kDef.kMyInfo.Product_add_count(item_code, item_count);
 		}
 		
 		// The lobby opens only after the inventory has loaded.

@@ -263,7 +263,7 @@ public class SceneLobby : MonoBehaviour {
         CGame.Instance.kDef.kMyInfo.PlayerInfo_reset();
         // exp_max must be nonzero. Float division by zero gives infinity or NaN for the bar value
         // rather than throwing. Example: exp 150 and exp_max 600 give 0.25.
-        float _exp = (float)((float)CGame.Instance.kDef.kMyInfo.exp / (float)CGame.Instance.kDef.kMyInfo.exp_max);
+        float _exp = (float)CGame.Instance.kDef.kMyInfo.exp / CGame.Instance.kDef.kMyInfo.exp_max;
         my_exp_bar.value = _exp;
 		
 		Texture2D _rank = CGame.Instance.GetResourceImage("Texture/" + CGame.Instance.kDef.GetRankIcon(_level));

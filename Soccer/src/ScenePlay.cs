@@ -561,8 +561,8 @@ public class ScenePlay : MonoBehaviour {
 				if(CGame.Instance.bOfflinePractice == true)
 				{
 					// offline
-					if((obj != null && Turn_player == My_puid && ((Object)obj).name.Contains("player_l")) ||
-					   (obj != null && Turn_player == Ot_puid && ((Object)obj).name.Contains("player_r")))
+					if((obj != null && Turn_player == My_puid && obj.name.Contains("player_l")) ||
+					   (obj != null && Turn_player == Ot_puid && obj.name.Contains("player_r")))
 					{
 							bCollider = true;
 					}
@@ -570,7 +570,7 @@ public class ScenePlay : MonoBehaviour {
 				else
 				{
 					// online
-					if((obj != null && ((Object)obj).name.Contains("player_l")))
+					if((obj != null && obj.name.Contains("player_l")))
 					{
 							bCollider = true;
 					}
@@ -583,25 +583,25 @@ public class ScenePlay : MonoBehaviour {
 	
 					// These checks are not else-if, so a later match overrides an earlier one.
 					// Names must not be substrings of each other.
-					if(((Object)targetPlayer).name.Contains("player_l_1"))
+					if(targetPlayer.name.Contains("player_l_1"))
 						shooter = "player_l_1";
-					if(((Object)targetPlayer).name.Contains("player_l_2"))
+					if(targetPlayer.name.Contains("player_l_2"))
 						shooter = "player_l_2";
-					if(((Object)targetPlayer).name.Contains("player_l_3"))
+					if(targetPlayer.name.Contains("player_l_3"))
 						shooter = "player_l_3";
-					if(((Object)targetPlayer).name.Contains("player_l_4"))
+					if(targetPlayer.name.Contains("player_l_4"))
 						shooter = "player_l_4";
-					if(((Object)targetPlayer).name.Contains("player_l_5"))
+					if(targetPlayer.name.Contains("player_l_5"))
 						shooter = "player_l_5";
-					if(((Object)targetPlayer).name.Contains("player_r_1"))
+					if(targetPlayer.name.Contains("player_r_1"))
 						shooter = "player_r_1";
-					if(((Object)targetPlayer).name.Contains("player_r_2"))
+					if(targetPlayer.name.Contains("player_r_2"))
 						shooter = "player_r_2";
-					if(((Object)targetPlayer).name.Contains("player_r_3"))
+					if(targetPlayer.name.Contains("player_r_3"))
 						shooter = "player_r_3";
-					if(((Object)targetPlayer).name.Contains("player_r_4"))
+					if(targetPlayer.name.Contains("player_r_4"))
 						shooter = "player_r_4";
-					if(((Object)targetPlayer).name.Contains("player_r_5"))
+					if(targetPlayer.name.Contains("player_r_5"))
 						shooter = "player_r_5";
 					
 					indicator.distance = 0f;
@@ -811,7 +811,6 @@ public class ScenePlay : MonoBehaviour {
 
 			
 			string match_id1 = CGame.Instance.kDef.kMyMatch.match_id;
-			int type = CGame.Instance.kDef.kMyMatch.match_type;
 			string winner_userid = string.Empty;
 			int iScore_1 = 0;
 			int iScore_2 = 0;
@@ -1314,9 +1313,7 @@ public class ScenePlay : MonoBehaviour {
 		// Power scales with how far the indicator was pulled. A pull of half of distance_max with
 		// team power P gives 0.5 × P.
 		Vector3 direct = _direct.normalized;
-		float val1 = _dist;
-		float val2 = indicator.distance_max;
-		float val = val1 / val2 * team_power;
+		float val = _dist / indicator.distance_max * team_power;
 		
 		CMove kMove = shootObj.GetComponent<CMove>();
 		kMove.MoveStart (shootObj.transform.position, direct, val, null, string.Empty);
@@ -1982,9 +1979,6 @@ public class ScenePlay : MonoBehaviour {
 			return ;
 		}
 		
-		
-		string userid = string.Empty;
-		json.GetField(ref userid, "userid");
 		
 		string field = string.Empty;
 		

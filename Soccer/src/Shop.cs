@@ -177,9 +177,8 @@ public class Shop : MonoBehaviour
 		
 		// Money check is local; for store-priced packs it depends on how IsCanMoney treats that
 		// price type.
-		bool isCan = CGame.Instance.kDef.kMyInfo.IsCanMoney(kInfo.sPrice_type, kInfo.iPrice_value, 1) ;
-		if( isCan == false ) {
-			CGame.Instance.Show_Notice(CGame.Instance.GetText(20003), null) ;
+		if( CGame.Instance.kDef.kMyInfo.IsCanMoney(kInfo.sPrice_type, kInfo.iPrice_value, 1) == false ) {
+			CGame.Instance.Show_Notice(CGame.Instance.GetText(Const.TEXT_OTHER_20003), null) ;
 			return;
 		}
 		

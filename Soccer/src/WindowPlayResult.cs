@@ -144,7 +144,7 @@ public class WindowPlayResult : CWindow
     { 
       // The winner keeps 90% of the prize, with the 10% cut truncated; e.g. 1000 pays 900, and 95
       // pays 95 - 9 = 86.
-      win_prize = (int)(win_prize - (int)(win_prize*0.1f)); // salary
+      win_prize = win_prize - (int)(win_prize*0.1f); // salary
       CGame.Instance.kDef.kMyInfo.Add_coin(win_prize);
       // Shown 1.2 seconds later so it follows the Exp popup at the same position.
       Invoke("Display_salary", 1.2f);

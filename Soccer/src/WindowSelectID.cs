@@ -7,9 +7,6 @@ public class WindowSelectID : CWindow
 
   public WindowSelectIDGrid kGrid = null;
 
-  static Action<Texture2D> fb = null;
-  static Action<string> fc = null;
-
   string sns_type = string.Empty;
   string sns_id = string.Empty;
   string sns_name = string.Empty;
@@ -46,7 +43,7 @@ public class WindowSelectID : CWindow
   public void onClick_item (GameObject _obj)
   {
     CGameSnd.instance.PlaySound (eSound.button);
-    print (string.Empty + _obj.transform.parent.name);
+    print (_obj.transform.parent.name);
 
     // The grid names each item after its userid, and the click arrives on the button, so the
     // parent name gives the account id.
@@ -102,12 +99,8 @@ public class WindowSelectID : CWindow
             jj.GetField (ref userid, "userid");
 
             // userid serves as both key and name fallback when nickname is absent.
-            string pkid = userid;
-
             string nickname = userid;
             jj.GetField (ref nickname, "nickname");
-
-            string name = nickname;
 
             int level = 0;
             jj.GetField (ref level, "level");
@@ -117,7 +110,7 @@ public class WindowSelectID : CWindow
 
             int coin = 0;
             jj.GetField (ref coin, "coin");
-            kGrid.ListAdd (i, pkid, name, level, cash, coin);
+            kGrid.ListAdd (i, userid, nickname, level, cash, coin);
           }
 
           kGrid.InitItem();

@@ -100,9 +100,9 @@ public class CTimePoint
 
         // Whole intervals elapsed since the saved time; e.g. 25 seconds at a 10-second interval
         // gives 2 points earned.
-        int sub_value = (int)((double)ts.TotalSeconds / m_TimePoint_time);
+        int sub_value = (int)(ts.TotalSeconds / m_TimePoint_time);
         // Seconds already spent toward the next point; the example above leaves 5.
-        int sub_sec = (int)((double)ts.TotalSeconds - sub_value * m_TimePoint_time);
+        int sub_sec = (int)(ts.TotalSeconds - sub_value * m_TimePoint_time);
         // The next point arrives after the rest of the interval: 10 - 5 = 5 seconds from now.
         int add_sec = m_TimePoint_time - sub_sec;
 
