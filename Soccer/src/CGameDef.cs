@@ -155,7 +155,7 @@ public class CGameDef : MonoBehaviour
 	  int type = CGame.Instance.kDef.kMyMatch.match_type;
 	  TableInfo_matchtype rt = CGame.Instance.kTable.GetTableInfo_matchtype(type);
 	  int prize = rt.iPrize;
-	  if (CGame.Instance.kDef.kMyMatch.match_type == 2) {
+	  if (CGame.Instance.kDef.kMyMatch.match_type == (int)eMatchType.friend) {
 	    // For match type 2 the prize doubles with each raise, e.g. base 100 with 3 raises gives
 	    // 800.
 	    prize *= (int)Mathf.Pow(2, CGame.Instance.kDef.kMyMatch.raise_count);
@@ -171,7 +171,7 @@ public class CGameDef : MonoBehaviour
 			// 골드가 부족하십니다.
 			return -1;
 		}
-	  return 0;
+	  return (int)eError_ID.none;
   }
 
 	public string GetRankName(int _level)

@@ -1,5 +1,5 @@
 /// <summary>
-/// Text table ids used by the play scene: the chat phrases and the other messages.
+/// Text table ids: the chat phrases and the other messages.
 /// </summary>
 public static class Const
 {

@@ -88,7 +88,7 @@ public class SceneLobby : MonoBehaviour {
         // This shows the quit prompt only when the connection is up.
         if (CServer.instance.IsConnect())
         {
-            CGame.Instance.Show_Notice(CGame.Instance.GetText(20006), delegate(string _rt0) {
+            CGame.Instance.Show_Notice(CGame.Instance.GetText(Const.TEXT_OTHER_20006), delegate(string _rt0) {
                 if (_rt0 == "0")
                 {
                     Application.Quit();
@@ -121,7 +121,7 @@ public class SceneLobby : MonoBehaviour {
 
     void Start_reconnect()
     {
-        CGame.Instance.Show_Confirm("Notice", CGame.Instance.GetText(20006), delegate(string _rt0) {
+        CGame.Instance.Show_Confirm("Notice", CGame.Instance.GetText(Const.TEXT_OTHER_20006), delegate(string _rt0) {
             if (_rt0 == "0")
             {
                 CServer.instance.Reconnect();
@@ -507,7 +507,7 @@ public class SceneLobby : MonoBehaviour {
 
         if (CGame.Instance.kDef.IsCanMatch() != (int)eError_ID.none)
         {
-            CGame.Instance.Show_Notice(CGame.Instance.GetText(20003));
+            CGame.Instance.Show_Notice(CGame.Instance.GetText(Const.TEXT_OTHER_20003));
             return;
         }
 
@@ -778,7 +778,7 @@ public class SceneLobby : MonoBehaviour {
 
             // A zero team or formation is replaced with the 30000 and 40000 table codes, so the
             // play scene always gets a nonzero code.
-            if (CGame.Instance.kDef.kOtInfo.use_team == 0) CGame.Instance.kDef.kOtInfo.use_team = 30000;
+            if (CGame.Instance.kDef.kOtInfo.use_team == 0) CGame.Instance.kDef.kOtInfo.use_team = (int)eItemCode.san;
             if( CGame.Instance.kDef.kOtInfo.use_formation == 0) CGame.Instance.kDef.kOtInfo.use_formation = 40000;
 
             print("ot level : " + CGame.Instance.kDef.kOtInfo.level);

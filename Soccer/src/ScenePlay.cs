@@ -214,13 +214,13 @@ public class ScenePlay : MonoBehaviour {
 			CGame.Instance.kDef.kMyMatch.match_type = (int)eMatchType.cpu;
 			
 			// my
-			CGame.Instance.kDef.kMyInfo.use_team = 30000;
+			CGame.Instance.kDef.kMyInfo.use_team = (int)eItemCode.san;
 			CGame.Instance.kDef.kMyInfo.use_formation = 40000;
 			
 			// ot
 			CGame.Instance.kDef.kOtInfo.level = 1;
 			CGame.Instance.kDef.kOtInfo.nickname = "guest";
-			CGame.Instance.kDef.kOtInfo.use_team = 30001;
+			CGame.Instance.kDef.kOtInfo.use_team = (int)eItemCode.lany;
 			CGame.Instance.kDef.kOtInfo.use_formation = 40001;
         }
         else
@@ -2079,7 +2079,7 @@ public class ScenePlay : MonoBehaviour {
 		}
 		
 		// coin 체크
-		if(CGame.Instance.kDef.IsCanMatch() != 0)
+		if(CGame.Instance.kDef.IsCanMatch() != (int)eError_ID.none)
 		{
 			CGame.Instance.Show_Notice(CGame.Instance.GetText(Const.TEXT_OTHER_20003), null);
 			return;

@@ -47,7 +47,7 @@ public class WindowPlayResult : CWindow
     m_prize_label.text = win_prize.ToString ();
 
     // Match type 2 keeps only the x2 buttons; every other type keeps only the normal pair.
-    if (match_type == 2) 
+    if (match_type == (int)eMatchType.friend) 
     {
       button_lobby.SetActive (false);
       button_rematch.SetActive (false);
