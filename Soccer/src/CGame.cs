@@ -103,7 +103,7 @@ public class CGame : MonoBehaviour
 			// creation.
 			kDef.kMyInfo.Init();
 
-			Debug.Log(">>>>>>>>>>>>>>>>>>>> bServerType: " + CServer.bServerType);
+			Debug.Log(">>>>>>>>>>>>>>>>>>>> sServerType: " + CServer.sServerType);
 			Debug.Log("sVersion:  client: " + kDef.sVersion + "  server: " + 170);
 
 			sDevice = SystemInfo.deviceUniqueIdentifier;
@@ -263,7 +263,7 @@ public class CGame : MonoBehaviour
 		go.GetComponent<Renderer>().material.mainTexture = _tx;
 	}
 
-	public void SetMaterialAlpa(GameObject go, float _v)
+	public void SetMaterialAlpha(GameObject go, float _v)
 	{
 		ParticleSystem p = go.GetComponent<ParticleSystem>();
 		if (p != null) {

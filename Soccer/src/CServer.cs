@@ -12,7 +12,7 @@ public class CServer : MonoBehaviour
 	private string SERVER_URL_WEB = "203.0.113.10";
 
 	//단순 통신
-	public static string bServerType = "live";
+	public static string sServerType = "live";
 
 	//유저 승인 타입
 	public bool IsConnecting = false;
@@ -64,13 +64,13 @@ public class CServer : MonoBehaviour
 		go = GameObject.Find("SceneBase");
 		socket = go.GetComponent<SharpSocketIO>();
 
-		if (bServerType == "test")
+		if (sServerType == "test")
 		{
 			SERVER_URL = "ws://203.0.113.10:5000/socket.io/?EIO=4&transport=websocket";
 			SERVER_URL_WEB = "203.0.113.10";
 		}
 		else
-		if (bServerType == "live")
+		if (sServerType == "live")
 		{
 			SERVER_URL = "ws://203.0.113.20:5000/socket.io/?EIO=4&transport=websocket";
 			SERVER_URL_WEB = "203.0.113.20";
@@ -162,7 +162,7 @@ public class CServer : MonoBehaviour
 	// Update is called once per frame
 	public void Update()
 	{
-		socket.ProccessNetworkEvent();
+		socket.ProcessNetworkEvent();
 	}
 
 	public void OnDestroy()
@@ -284,17 +284,17 @@ public class CServer : MonoBehaviour
 
 		JSONObject o = new JSONObject();		
 		o.AddField("v1", CGame.Instance.kDef.sVersion);
-		o.AddField("v2", socket.GetProtocolVerion());
+		o.AddField("v2", socket.GetProtocolVersion());
 		o.AddField("userid", UserID);
 		o.AddField("passwd", UserPW);
 		o.AddField("auto", 0);
 		o.AddField("markettype", CGame.Instance.sMarket);
 
-		if (bServerType == "test")
+		if (sServerType == "test")
 		{
 			socket.Emit("user:login_test:req", o);	
 		}
-		else if (bServerType == "live")
+		else if (sServerType == "live")
 		{
 			socket.Emit("user:login:req", o);		
 		}

@@ -92,7 +92,7 @@ public class MyInfo : MonoBehaviour {
 	}
 
 	public void onClick_uiserid() { 
-        if (CServer.bServerType == "test")
+        if (CServer.sServerType == "test")
         {
             CGame.Instance.Show_Notice(CGame.Instance.kDef.sUserPW, null);
         }

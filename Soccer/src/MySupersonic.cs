@@ -45,7 +45,7 @@ public class MySupersonic : MonoBehaviour {
     InitRewardedVideo();
     // Interstitials are not set up here; InitInterstitial must be called separately before
     // LoadInterstitial.
-    InitOfferwal();
+    InitOfferwall();
   }
   
   /// <summary>
@@ -132,7 +132,7 @@ public class MySupersonic : MonoBehaviour {
 
   // 오퍼월 광고 보기.
 
-    public void InitOfferwal() {
+    public void InitOfferwall() {
       SupersonicEvents.onOfferwallInitSuccessEvent += OfferwallInitSuccessEvent;
       SupersonicEvents.onOfferwallClosedEvent += OfferwallClosedEvent;
       SupersonicEvents.onOfferwallInitFailEvent += OfferwallInitFailEvent;

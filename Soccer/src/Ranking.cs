@@ -235,12 +235,12 @@ public class Ranking : MonoBehaviour {
 			int nation_win = 0;
 			rank.GetField(ref nation_win, "win");
 			
-			int nation_loose = 0;
-			rank.GetField(ref nation_loose, "lose");
+			int nation_lose = 0;
+			rank.GetField(ref nation_lose, "lose");
 			
 			// Win rate is rounded down to a whole percent, e.g. 7 wins and 3 losses gives 70. With
 			// 0 wins and 0 losses it is 0.
-			int nation_percent = nation_win + nation_loose == 0 ? 0 : (int)(((float)nation_win / ((float)nation_win + (float)nation_loose)) * 100.0f);
+			int nation_percent = nation_win + nation_lose == 0 ? 0 : (int)(((float)nation_win / ((float)nation_win + (float)nation_lose)) * 100.0f);
 
 
 			// 순위

@@ -276,7 +276,7 @@ public class SceneLobby : MonoBehaviour {
             TableInfo_matchtype _info = null;
 
             _obj = kMatchType_1;
-            _info = CGame.Instance.kTable.GetTableInfo_matchtype((int)eMatch_ID.Martch_1);
+            _info = CGame.Instance.kTable.GetTableInfo_matchtype((int)eMatch_ID.Match_1);
             UILabel _top_label = CGame.Instance.GetChildObj(_obj, "top_label").GetComponent<UILabel>();
             _top_label.text = CGame.Instance.GetText(30026);
             UILabel _stage_label = CGame.Instance.GetChildObj(_obj, "stage_label").GetComponent<UILabel>();
@@ -290,7 +290,7 @@ public class SceneLobby : MonoBehaviour {
             
 
             _obj = kMatchType_2;
-            _info = CGame.Instance.kTable.GetTableInfo_matchtype((int)eMatch_ID.Martch_2);
+            _info = CGame.Instance.kTable.GetTableInfo_matchtype((int)eMatch_ID.Match_2);
             _top_label = CGame.Instance.GetChildObj(_obj, "top_label").GetComponent<UILabel>();
             _top_label.text = CGame.Instance.GetText(30026);
             _stage_label = CGame.Instance.GetChildObj(_obj, "stage_label").GetComponent<UILabel>();
@@ -302,7 +302,7 @@ public class SceneLobby : MonoBehaviour {
 
 
             _obj = kMatchType_3;
-            _info = CGame.Instance.kTable.GetTableInfo_matchtype((int)eMatch_ID.Martch_3);
+            _info = CGame.Instance.kTable.GetTableInfo_matchtype((int)eMatch_ID.Match_3);
             _top_label = CGame.Instance.GetChildObj(_obj, "top_label").GetComponent<UILabel>();
             _top_label.text = CGame.Instance.GetText(30026);
             _stage_label = CGame.Instance.GetChildObj(_obj, "stage_label").GetComponent<UILabel>();
@@ -314,7 +314,7 @@ public class SceneLobby : MonoBehaviour {
 
 
             _obj = kMatchType_4;
-            _info = CGame.Instance.kTable.GetTableInfo_matchtype((int)eMatch_ID.Martch_4);
+            _info = CGame.Instance.kTable.GetTableInfo_matchtype((int)eMatch_ID.Match_4);
             _top_label = CGame.Instance.GetChildObj(_obj, "top_label").GetComponent<UILabel>();
             _top_label.text = CGame.Instance.GetText(30026);
             _stage_label = CGame.Instance.GetChildObj(_obj, "stage_label").GetComponent<UILabel>();
@@ -479,26 +479,26 @@ public class SceneLobby : MonoBehaviour {
 		// A click during matching is ignored, so match_type stays as the join request reads it.
 		if (bMatching) return;
 
-        // match_type is first set to Martch_1 as a default. An unknown item name returns early,
+        // match_type is first set to Match_1 as a default. An unknown item name returns early,
         // but that default has already been written.
-        CGame.Instance.kDef.kMyMatch.match_type = (int)eMatch_ID.Martch_1;
+        CGame.Instance.kDef.kMyMatch.match_type = (int)eMatch_ID.Match_1;
 		if (go.name == "item1") 
 		{
-            CGame.Instance.kDef.kMyMatch.match_type = (int)eMatch_ID.Martch_1;
+            CGame.Instance.kDef.kMyMatch.match_type = (int)eMatch_ID.Match_1;
 		}
         else if (go.name == "item2")
         {
-            CGame.Instance.kDef.kMyMatch.match_type = (int)eMatch_ID.Martch_2;
+            CGame.Instance.kDef.kMyMatch.match_type = (int)eMatch_ID.Match_2;
             // Only match type 2 resets raise_count.
             CGame.Instance.kDef.kMyMatch.raise_count = 0;
         }
         else if (go.name == "item3")
         {
-            CGame.Instance.kDef.kMyMatch.match_type = (int)eMatch_ID.Martch_3;
+            CGame.Instance.kDef.kMyMatch.match_type = (int)eMatch_ID.Match_3;
         }
         else if (go.name == "item4")
         {
-            CGame.Instance.kDef.kMyMatch.match_type = (int)eMatch_ID.Martch_4;
+            CGame.Instance.kDef.kMyMatch.match_type = (int)eMatch_ID.Match_4;
         }
         else
         {

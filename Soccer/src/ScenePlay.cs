@@ -158,11 +158,11 @@ public class ScenePlay : MonoBehaviour {
 		if(CGame.Instance.bOfflinePractice == false)
 		{
 			// 연습모드가 아닐때 상대방의 indicator를 희미하게 해준다.
-			CGame.Instance.SetMaterialAlpa (player_r_1_turn, 0.3f);
-			CGame.Instance.SetMaterialAlpa (player_r_2_turn, 0.3f);
-			CGame.Instance.SetMaterialAlpa (player_r_3_turn, 0.3f);
-			CGame.Instance.SetMaterialAlpa (player_r_4_turn, 0.3f);
-			CGame.Instance.SetMaterialAlpa (player_r_5_turn, 0.3f);
+			CGame.Instance.SetMaterialAlpha (player_r_1_turn, 0.3f);
+			CGame.Instance.SetMaterialAlpha (player_r_2_turn, 0.3f);
+			CGame.Instance.SetMaterialAlpha (player_r_3_turn, 0.3f);
+			CGame.Instance.SetMaterialAlpha (player_r_4_turn, 0.3f);
+			CGame.Instance.SetMaterialAlpha (player_r_5_turn, 0.3f);
 		}
 		
 		player_l_1_turn.SetActive(false);
@@ -441,7 +441,7 @@ public class ScenePlay : MonoBehaviour {
 	    }
 	    
 	    // The FPS counter is only drawn when connected to the test server type.
-	    if(CServer.bServerType == "test")
+	    if(CServer.sServerType == "test")
 	    {
 	    	fps.text = string.Empty + CGame.Instance.kFPS.FramesPerSec;
 	    }

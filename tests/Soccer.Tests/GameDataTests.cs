@@ -134,8 +134,8 @@ namespace Soccer.Tests
         [Fact]
         public void AMatchNeedsGoldForHalfItsPrize()
         {
-            game.kDef.kMyMatch.match_type = (int)eMatch_ID.Martch_3;
-            int half = game.kTable.GetTableInfo_matchtype((int)eMatch_ID.Martch_3).iPrize / 2;
+            game.kDef.kMyMatch.match_type = (int)eMatch_ID.Match_3;
+            int half = game.kTable.GetTableInfo_matchtype((int)eMatch_ID.Match_3).iPrize / 2;
 
             my.coin = half;
             Assert.Equal(0, game.kDef.IsCanMatch());

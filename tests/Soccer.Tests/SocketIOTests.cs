@@ -10,7 +10,7 @@ using Xunit;
 
 namespace Soccer.Tests
 {
-    // Issue 5: SharpSocketIO as CServer uses it (Connect, On, Emit, ProccessNetworkEvent each frame), and WebSocketIO.
+    // SharpSocketIO as CServer uses it (Connect, On, Emit, ProcessNetworkEvent each frame), and WebSocketIO.
     public class SocketIOTests
     {
         static SharpSocketIO NewSocket()
@@ -24,7 +24,7 @@ namespace Soccer.Tests
             var until = DateTime.Now.AddSeconds(seconds);
             while (!done() && DateTime.Now < until)
             {
-                socket.ProccessNetworkEvent();
+                socket.ProcessNetworkEvent();
                 Thread.Sleep(10);
             }
             Assert.True(done(), "timed out");
@@ -142,7 +142,7 @@ namespace Soccer.Tests
                 socket.Connect(Run.Url(port) + "&nopong=1", 10);
                 Pump(socket, () => disconnects > 0);
                 for (var until = DateTime.Now.AddSeconds(0.4); DateTime.Now < until; Thread.Sleep(10))
-                    socket.ProccessNetworkEvent();
+                    socket.ProcessNetworkEvent();
                 Assert.Equal(1, disconnects);
 
                 var destroy = System.Threading.Tasks.Task.Run(() => UnityEngine.Object.DestroyImmediate(socket.gameObject));

@@ -14,7 +14,7 @@ namespace SocketIO
 	/// <summary>
 	/// Socket.IO client over websocket-sharp. A background thread handles connect retries, ack
 	/// expiry and heartbeat pings. Websocket callbacks fill eventQueue, and the game thread drains
-	/// it through ProccessNetworkEvent.
+	/// it through ProcessNetworkEvent.
 	/// </summary>
 	public class SharpSocketIO : MonoBehaviour
 	{
@@ -173,7 +173,7 @@ namespace SocketIO
 			}
 		}
 
-		public string GetProtocolVerion()
+		public string GetProtocolVersion()
 		{
 			return 170.ToString();
 		}
@@ -242,7 +242,7 @@ namespace SocketIO
 		/// <summary>
 		/// Dispatches at most one queued event per call.
 		/// </summary>
-		public void ProccessNetworkEvent()
+		public void ProcessNetworkEvent()
 		{
 			SocketIOEvent ev;
 			if(eventQueue.Dequeue(out ev))

@@ -34,7 +34,7 @@ namespace SocketIO
 		public void Update()
 		{
             // Dispatches at most one event per frame.
-            ProccessNetworkEvent();
+            ProcessNetworkEvent();
 		}
 			
 		public void OnApplicationQuit()
@@ -162,7 +162,7 @@ namespace SocketIO
             }
         }
 
-		public string GetProtocolVerion()
+		public string GetProtocolVersion()
 		{
             return 170.ToString();
 		}
@@ -185,7 +185,7 @@ namespace SocketIO
 			}
 		}
 		
-		private void ProccessNetworkEvent()
+		private void ProcessNetworkEvent()
 		{
 			SocketIOEvent ev;
 			if(eventQueue.Pop(out ev))
