@@ -402,7 +402,7 @@ public class CGame : MonoBehaviour
 		script.Show(_title, _text, _callback);
 	}
 
-	public void Show_DisplayPoint(string _prev, int _point, Vector3 _pos, float _time_sec, Color _color)
+	public void Show_DisplayPoint(string _prefix, int _point, Vector3 _pos, float _time_sec, Color _color)
 	{
 		GameObject goWindow = Instantiate(Resources.Load("Prefab/DisplayPoint"), new Vector3(0, 0, 0), Quaternion.identity) as GameObject;
 		goWindow.transform.parent = Root_ui.transform;
@@ -410,7 +410,7 @@ public class CGame : MonoBehaviour
 		goWindow.transform.localRotation = Quaternion.identity;
 		goWindow.transform.localScale = new Vector3(1, 1, 1);
 		DisplayPoint script = goWindow.GetComponent<DisplayPoint>();
-		script.Show(_prev, _point, _pos, _time_sec, _color);
+		script.Show(_prefix, _point, _pos, _time_sec, _color);
 	}
 
 	void OnServer_notice(string _rt)

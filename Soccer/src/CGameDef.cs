@@ -144,8 +144,8 @@ public class CGameDef : MonoBehaviour
 			sTerms = datas[di++];
 
 
-			string rvime = datas[di++];
-			CGame.Instance.kDef.RewardVideoTime = CGame.Instance.kTime.StringToDate (rvime);
+			string sRewardVideoTime = datas[di++];
+			CGame.Instance.kDef.RewardVideoTime = CGame.Instance.kTime.StringToDate (sRewardVideoTime);
 
 		}
 	}

@@ -639,8 +639,8 @@ public class CGameTable : MonoBehaviour
 			if(ch == '\"')
 			{
 				// The character after every quote is read; the end of the text reads as '\n'.
-				char Penetrate = i + 1 < text.Length ? charArray[i+1] : '\n';
-				if(Penetrate == '\"')
+				char next_ch = i + 1 < text.Length ? charArray[i+1] : '\n';
+				if(next_ch == '\"')
 				{
 					// For "" only the second quote is skipped. ch is still '"' and gets appended
 					// as a literal quote, and isOpen is unchanged.
@@ -652,7 +652,7 @@ public class CGameTable : MonoBehaviour
 					// The opening quote is dropped and the next character is handled in its place.
 					// If that character is '\n', isOpen is already true, so the newline is kept
 					// inside the cell.
-					ch = Penetrate;
+					ch = next_ch;
 					i++;
 				}
 				else
@@ -660,7 +660,7 @@ public class CGameTable : MonoBehaviour
 					isOpen = false;
 					// The closing quote is dropped. When the next character is '\n', it ends the
 					// line below.
-					ch = Penetrate;
+					ch = next_ch;
 					i++;
 				}
 			}
@@ -669,8 +669,8 @@ public class CGameTable : MonoBehaviour
 			{
 				// A '\n' directly after another '\n' adds no line, so blank lines are dropped.
 				// After a closing quote, i-1 is the quote, so the line is still added.
-				char separation = charArray[i-1];
-				if(separation != '\n')
+				char prev_ch = charArray[i-1];
+				if(prev_ch != '\n')
 				{
 					lines.Add(sb.ToString());
 					sb.Remove(0, sb.Length);

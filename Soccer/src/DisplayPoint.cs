@@ -38,13 +38,13 @@ public class DisplayPoint : MonoBehaviour {
     }
   }
 
-  public void Show(string _prev, int _point, Vector3 _pos, float _time_sec, Color _color) {
-    // A point of -1 shows only the _prev text.
+  public void Show(string _prefix, int _point, Vector3 _pos, float _time_sec, Color _color) {
+    // A point of -1 shows only the _prefix text.
     if (_point == -1) {
-      m_text.text = _prev;
+      m_text.text = _prefix;
     }
     else {
-      m_text.text = _prev + _point.ToString();
+      m_text.text = _prefix + _point.ToString();
     }
     transform.localPosition = _pos;
 

@@ -112,10 +112,10 @@ public class FriendGrid : MonoBehaviour {
     {
         // Finds an object by name anywhere in the scene, so it relies on social ids being unique
         // among scene object names.
-        GameObject item = GameObject.Find(_id);
-        if (item != null)
+        GameObject row = GameObject.Find(_id);
+        if (row != null)
         {
-            UIButton ok_button = CGame.Instance.GetChildObj(item, "ok_button").GetComponent<UIButton>();
+            UIButton ok_button = CGame.Instance.GetChildObj(row, "ok_button").GetComponent<UIButton>();
             ok_button.gameObject.SetActive(false);
         }
     }

@@ -48,9 +48,9 @@ public class Message : MonoBehaviour {
 			CGameSnd.instance.PlaySound( eSound.button );
 
 			// The row's name is its mail id, set in MessageGrid.InitItem.
-			int index = Convert.ToInt32( _obj.transform.parent.name );
+			int mail_id = Convert.ToInt32( _obj.transform.parent.name );
 
-			rq_mail_receipt( index );
+			rq_mail_receipt( mail_id );
 		}
 	}
 
@@ -59,9 +59,9 @@ public class Message : MonoBehaviour {
 		kLobby.kCoupon.Show();
 	}
 
-	void MailReceiveComplete( int index ) { 
+	void MailReceiveComplete( int _mailid ) { 
 
-		MessageInfo m = kGrid.GetMessageInfo( index );
+		MessageInfo m = kGrid.GetMessageInfo( _mailid );
 		TableInfo_item m_item = CGame.Instance.kTable.GetTableInfo_item( m.item_code );
 
 		// An item code missing from the table credits nothing and leaves the claim button visible.
@@ -89,7 +89,7 @@ public class Message : MonoBehaviour {
 		}
 
 		// Hides the claim button so the same mail can't be claimed twice from this list.
-		kGrid.Reset_item(index);
+		kGrid.Reset_item(_mailid);
 
 		kLobby.Update_myinfo();
 	}

@@ -66,8 +66,8 @@ public class MessageGrid : MonoBehaviour {
 				t_image.mainTexture = CGame.Instance.GetResourceImage( m_info.sIcon );
 
 
-				UILabel t_image_label = CGame.Instance.GetChildObj( m_item, "comment_label" ).GetComponent<UILabel>();
-				t_image_label.text = k.comment;						
+				UILabel comment_label = CGame.Instance.GetChildObj( m_item, "comment_label" ).GetComponent<UILabel>();
+				comment_label.text = k.comment;						
 
 				UIButton m_button = CGame.Instance.GetChildObj( m_item, "ok_button" ).GetComponent<UIButton>();
 				UIEventListener.Get(m_button.gameObject).onClick += kMessage.onClick_item;

@@ -12,7 +12,7 @@ using Facebook.MiniJSON;
 public class MyFacebook : MonoBehaviour {
   private Texture2D profilePic;
   private System.Action<Texture2D> profilePic_callback;
-  private System.Action<string> profilePic_friend;
+  private System.Action<string> friends_callback;
 
   public List<object> friendlist;
 
@@ -131,7 +131,7 @@ public class MyFacebook : MonoBehaviour {
 
 
     public void GetFriends(string param, System.Action<string> _callback) {
-      profilePic_friend = _callback;
+      friends_callback = _callback;
       FB.API("/me/friends", HttpMethod.GET, GetFriendsCallback);
     }
 
@@ -145,8 +145,8 @@ public class MyFacebook : MonoBehaviour {
         friendlist = (List<object>)data;
       }
 
-      if (profilePic_friend != null) {
-        profilePic_friend(ok ? result.RawResult : null);
+      if (friends_callback != null) {
+        friends_callback(ok ? result.RawResult : null);
       }
     }
 

@@ -51,8 +51,8 @@ public class MyInfo : MonoBehaviour {
 		TableInfo_country tCountry = CGame.Instance.kTable.GetTableInfo_country_by_code( CGame.Instance.kDef.kMyInfo.country );
 		// An unknown country code leaves the flag unchanged.
 		if (tCountry != null) {
-			Texture2D text_flag = CGame.Instance.GetResourceImage( "Country/" + tCountry.image );						
-			m_country.mainTexture = text_flag;
+			Texture2D tex_flag = CGame.Instance.GetResourceImage( "Country/" + tCountry.image );						
+			m_country.mainTexture = tex_flag;
 		}
 
 
@@ -64,8 +64,8 @@ public class MyInfo : MonoBehaviour {
 		// The rank name and rank icon are both derived from the level.
 		m_rank.text = CGame.Instance.kDef.GetRankName( m_info.level );
 
-		Texture2D text_rank = CGame.Instance.GetResourceImage("Texture/" + CGame.Instance.kDef.GetRankIcon( m_info.level ));
-		m_rank_texture.mainTexture = text_rank;
+		Texture2D tex_rank = CGame.Instance.GetResourceImage("Texture/" + CGame.Instance.kDef.GetRankIcon( m_info.level ));
+		m_rank_texture.mainTexture = tex_rank;
 
 
 		int game_count = m_info.win + m_info.lose;

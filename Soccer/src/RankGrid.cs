@@ -229,11 +229,11 @@ public class RankGrid : MonoBehaviour {
 		
 		GameObject target = null;
 		
-		foreach(Transform item in lst)
+		foreach(Transform child in lst)
 		{
-			if(item.name == strName)
+			if(child.name == strName)
 			{
-				target = item.gameObject;
+				target = child.gameObject;
 				break;
 			}
 		}

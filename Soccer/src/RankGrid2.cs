@@ -206,11 +206,11 @@ public class RankGrid2 : MonoBehaviour {
 		
 		GameObject target = null;
 		
-		foreach(Transform item in lst)
+		foreach(Transform child in lst)
 		{
-			if(item.name == strName)
+			if(child.name == strName)
 			{
-				target = item.gameObject;
+				target = child.gameObject;
 				break;
 			}
 		}

@@ -448,9 +448,9 @@ public class SceneLobby : MonoBehaviour {
         bFriending = false;
     }
     
-    public void Message_notice(bool _va)
+    public void Message_notice(bool _active)
     {
-        kMessage_notice.SetActive(_va);
+        kMessage_notice.SetActive(_active);
     }
     
     public void onClick_charge_button(GameObject _obj)

@@ -341,7 +341,7 @@ public class ScenePlay : MonoBehaviour {
 		SetPlayState(PlayState.Result);
 	}
 	
-	private void PlayStart(bool reatart)
+	private void PlayStart(bool restart)
 	{
 		print ("PlayStart " );
 	    
@@ -364,7 +364,7 @@ public class ScenePlay : MonoBehaviour {
 	    
 	    // On a first start a game start request goes to the server. A rematch only reopens the
 	    // match window and waits a little longer.
-	    if(reatart == false)
+	    if(restart == false)
         {
 			int type = CGame.Instance.kDef.kMyMatch.match_type;
 			rq_game_start(CGame.Instance.kDef.kMyMatch.match_id, type, 0);
@@ -622,11 +622,11 @@ public class ScenePlay : MonoBehaviour {
 						string targetpos_x = indicator.dummy.transform.position.x.ToString();
 						string targetpos_y = indicator.dummy.transform.position.y.ToString();
 						string targetpos_z = indicator.dummy.transform.position.z.ToString();
-						string dummy_x = indicator.directon.x.ToString();
-						string dummy_y = indicator.directon.y.ToString();
-						string dummy_z = indicator.directon.z.ToString();
+						string direc_x = indicator.directon.x.ToString();
+						string direc_y = indicator.directon.y.ToString();
+						string direc_z = indicator.directon.z.ToString();
 						string distance = indicator.distance.ToString();
-						rq_match_data((int)PlayAct.Target, target_name, targetpos_x, targetpos_y, targetpos_z, dummy_x, dummy_y, dummy_z, distance, string.Empty);
+						rq_match_data((int)PlayAct.Target, target_name, targetpos_x, targetpos_y, targetpos_z, direc_x, direc_y, direc_z, distance, string.Empty);
 					}
 				}
 				else
@@ -911,11 +911,11 @@ public class ScenePlay : MonoBehaviour {
 				string targetpos_x = kIndicator.x.ToString(CultureInfo.InvariantCulture);
 				string targetpos_y = kIndicator.y.ToString(CultureInfo.InvariantCulture);
 				string targetpos_z = kIndicator.z.ToString(CultureInfo.InvariantCulture);
-				string dummy_x = kIndicator.direc_x.ToString(CultureInfo.InvariantCulture);
-				string dummy_y = kIndicator.direc_y.ToString(CultureInfo.InvariantCulture);
-				string dummy_z = kIndicator.direc_z.ToString(CultureInfo.InvariantCulture);
+				string direc_x = kIndicator.direc_x.ToString(CultureInfo.InvariantCulture);
+				string direc_y = kIndicator.direc_y.ToString(CultureInfo.InvariantCulture);
+				string direc_z = kIndicator.direc_z.ToString(CultureInfo.InvariantCulture);
 				string distance = kIndicator.distance.ToString(CultureInfo.InvariantCulture);
-				rq_match_data((int)PlayAct.Control, target_name, targetpos_x, targetpos_y, targetpos_z, dummy_x, dummy_y, dummy_z, distance, string.Empty);
+				rq_match_data((int)PlayAct.Control, target_name, targetpos_x, targetpos_y, targetpos_z, direc_x, direc_y, direc_z, distance, string.Empty);
 			}
 			
 			kIndicator_old.shooter		= kIndicator.shooter;
@@ -1084,9 +1084,9 @@ public class ScenePlay : MonoBehaviour {
 				kPlayUserInfo[1].SetScore(score2);
 			}
 			TableInfo_matchtype kInfo = CGame.Instance.kTable.GetTableInfo_matchtype(CGame.Instance.kDef.kMyMatch.match_type);
-			int next = kInfo.iWinGoal;
+			int win_goal = kInfo.iWinGoal;
 			
-			if(score1 >= next || score2 >= next)
+			if(score1 >= win_goal || score2 >= win_goal)
 			{
 				// The winner is whoever has the higher shown score, with ties going to this side.
 				// The loser kicks off next game.
@@ -1823,7 +1823,7 @@ public class ScenePlay : MonoBehaviour {
 	/// after one second. On the peer's timeout, the echo check starts instead to find out whether
 	/// the peer is still there.
 	/// </summary>
-	private void dl_TimeOver(string _rt, int _puid)
+	private void dl_TimeOver(string _rt, int _index)
 	{
 		if(_rt == "0")
 		{
@@ -1850,7 +1850,7 @@ public class ScenePlay : MonoBehaviour {
 			}
 			
 			Turn_player = Ot_puid;
-			if(_puid == 0)
+			if(_index == 0)
 			{
 				StartCoroutine("TurnPass");
 				SetPlayState(PlayState.Wait);
@@ -2316,14 +2316,14 @@ public class ScenePlay : MonoBehaviour {
 		case (int) PlayAct.Control :
 			{
 				// 서로 볼을 보고 있으므로 float 값은 (-)처리하여 동기시킴
-				float pos_x, pos_y, pos_z, power;
-				if(float.TryParse(Match_r.param5, NumberStyles.Float, CultureInfo.InvariantCulture, out pos_x) == false ||
-				   float.TryParse(Match_r.param6, NumberStyles.Float, CultureInfo.InvariantCulture, out pos_y) == false ||
-				   float.TryParse(Match_r.param7, NumberStyles.Float, CultureInfo.InvariantCulture, out pos_z) == false ||
+				float dir_x, dir_y, dir_z, power;
+				if(float.TryParse(Match_r.param5, NumberStyles.Float, CultureInfo.InvariantCulture, out dir_x) == false ||
+				   float.TryParse(Match_r.param6, NumberStyles.Float, CultureInfo.InvariantCulture, out dir_y) == false ||
+				   float.TryParse(Match_r.param7, NumberStyles.Float, CultureInfo.InvariantCulture, out dir_z) == false ||
 				   float.TryParse(Match_r.param8, NumberStyles.Float, CultureInfo.InvariantCulture, out power) == false)
 					break;
 				
-				Vector3 direction = new Vector3( -pos_x, pos_y, pos_z );
+				Vector3 direction = new Vector3( -dir_x, dir_y, dir_z );
 				
 				indicator.SetDisplay_target(power, direction);
 			}
@@ -2333,9 +2333,9 @@ public class ScenePlay : MonoBehaviour {
 			print ("------------------ PlayAct.Shoot ");
 		{
 				// 슈팅
-				string direction = Match_r.param1;	
+				string move_info = Match_r.param1;	
 	
-				MoveInfo_smulate_start(direction);
+				MoveInfo_smulate_start(move_info);
 				
 				shooter = string.Empty;
 				targetPlayer = null;
@@ -2570,9 +2570,9 @@ public class ScenePlay : MonoBehaviour {
 		if(code == 2){
 			print("rematch");
 		}
-		int win = CGame.Instance.kDef.GetMatchPrize();
+		int prize = CGame.Instance.kDef.GetMatchPrize();
 		// Half the match prize is taken as the entry fee. A prize of 100 costs 50.
-		game_entry_money = (win / 2);
+		game_entry_money = (prize / 2);
 		CGame.Instance.kDef.kMyInfo.Add_coin(-game_entry_money);
 		
 		print ("entry_money: " + game_entry_money);
@@ -2582,9 +2582,6 @@ public class ScenePlay : MonoBehaviour {
 	public void on_game_end_broad (JSONObject json)
 	{
 		Debug.Log ("game:end:broad " + json.ToString());
-		
-		int matchtype = 0;
-		json.GetField(ref matchtype, "matchtype");
 		
 		string winner = string.Empty;
 		json.GetField(ref winner, "winner");
@@ -2601,36 +2598,30 @@ public class ScenePlay : MonoBehaviour {
 		int loser_exp = 0;
 		json.GetField(ref loser_exp, "loser_exp");
 		
-		TableInfo_matchtype kInfo = CGame.Instance.kTable.GetTableInfo_matchtype(matchtype);
+		string winner_nickname = string.Empty;
 		
-		
-		int ret_1 = -1;
-		string ten_1 = string.Empty;
-		
-		int win_level_1 = 0;
-		int win_exp_1 = 0;
+		int my_new_level = 0;
+		int my_new_exp = 0;
 
 		if(winner == My_id)
 		{
-			ret_1 = My_puid;
-			ten_1 = CGame.Instance.kDef.kMyInfo.nickname;
+			winner_nickname = CGame.Instance.kDef.kMyInfo.nickname;
 			
-			win_level_1 = winner_level;
-			win_exp_1 = winner_exp;
+			my_new_level = winner_level;
+			my_new_exp = winner_exp;
 		}
 		else if(winner == Ot_id)
 		{
-			ret_1 = Ot_puid;
-			ten_1 = CGame.Instance.kDef.kOtInfo.nickname;
+			winner_nickname = CGame.Instance.kDef.kOtInfo.nickname;
 			
 			// When the opponent wins, this client shows its own loser level and exp.
-			win_level_1 = loser_level;
-			win_exp_1 = loser_exp;
+			my_new_level = loser_level;
+			my_new_exp = loser_exp;
 		}
 		
 		if(kPlayResult.bActive == false)
 		{
-			kPlayResult.Show(ten_1, winner, win_level_1, win_exp_1);
+			kPlayResult.Show(winner_nickname, winner, my_new_level, my_new_exp);
 		}		
 	}
 	
@@ -2918,8 +2909,8 @@ public class ScenePlay : MonoBehaviour {
 	private void Matchinfo_team_set(int _puid)
 	{
 		//my
-		int my_team = CGame.Instance.kDef.kMyMatch.team[_puid];
-		TableInfo_item kItemInfo = CGame.Instance.kTable.GetTableInfo_item(my_team);
+		int team = CGame.Instance.kDef.kMyMatch.team[_puid];
+		TableInfo_item kItemInfo = CGame.Instance.kTable.GetTableInfo_item(team);
 		CGame.Instance.kDef.kMyMatch.time[_puid] = kItemInfo.iParam1;
 		CGame.Instance.kDef.kMyMatch.force[_puid] = kItemInfo.iParam2;
 		CGame.Instance.kDef.kMyMatch.aim[_puid] = kItemInfo.iParam3;
@@ -3018,8 +3009,8 @@ public class ScenePlay : MonoBehaviour {
 	{
 		float val = CMove.Power_max;	// for kick_val
 		
-		int my_team = CGame.Instance.kDef.kMyMatch.team[_puid];
-		TableInfo_item kItemInfo = CGame.Instance.kTable.GetTableInfo_item(my_team);
+		int team = CGame.Instance.kDef.kMyMatch.team[_puid];
+		TableInfo_item kItemInfo = CGame.Instance.kTable.GetTableInfo_item(team);
 		// Kick power is CMove.Power_max plus iParam2 steps of CMove.Power_add. With iParam2 = 3
 		// that is Power_max + 3 × Power_add.
 		val = val + (kItemInfo.iParam2 * CMove.Power_add);

@@ -28,9 +28,9 @@ public class TimerProgress : MonoBehaviour
 	{
 		if (bActive)
 		{
-			float escape = Time.time - Time_start;
+			float elapsed = Time.time - Time_start;
 			// With Time_max 10 and 4 s elapsed, the value is 0.6.
-			kProgress.value = Mathf.Clamp((Time_max-escape)/Time_max, 0, 1);
+			kProgress.value = Mathf.Clamp((Time_max-elapsed)/Time_max, 0, 1);
 
 			if (bWarning == false)
 			{

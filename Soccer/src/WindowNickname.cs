@@ -36,7 +36,7 @@ public class WindowNickname : CWindow
 		if(Name_input.label.text.Length > 16)
 			return false;
 
-		if(CheckInvalidName_nick(Name_input.label.text)==false)
+		if(IsValidName_nick(Name_input.label.text)==false)
 			return false;
 
 		return true;
@@ -47,7 +47,7 @@ public class WindowNickname : CWindow
 	/// Returns true when no character is an ASCII control, space or punctuation character. ASCII
 	/// digits, ASCII letters and anything above 0x7F pass, so "ab_c" fails and "abc1" passes.
 	/// </summary>
-	bool CheckInvalidName_nick(string _nick){
+	bool IsValidName_nick(string _nick){
 		for(int i=0;i<_nick.Length;i++){
 			if(_nick[i]>='\x00' && _nick[i]<='\x2f')
 				return false;

@@ -56,13 +56,13 @@ public class WindowPlayerInfo : CWindow
     Texture2D tex_rank = CGame.Instance.GetResourceImage ("Texture/" + CGame.Instance.kDef.GetRankIcon(info.level));
     m_rank_texture.mainTexture = tex_rank;
 
-    int win_lose = info.win + info.lose;
+    int game_count = info.win + info.lose;
     int win_per = 0;
     // Truncated percentage; e.g. 2 wins of 3 games gives 66. With no games it stays 0, which
     // avoids dividing by zero.
-    if (win_lose > 0) win_per = (int)(info.win * 100.0f / win_lose);
+    if (game_count > 0) win_per = (int)(info.win * 100.0f / game_count);
 
-    m_win.text = info.win.ToString() + " of " + win_lose.ToString();
+    m_win.text = info.win.ToString() + " of " + game_count.ToString();
     m_win_per.text = win_per.ToString() + " %";
     m_win_streak.text = info.win_streak.ToString();
     m_goal.text = info.goal.ToString();

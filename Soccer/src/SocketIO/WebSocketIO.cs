@@ -20,13 +20,13 @@ namespace SocketIO
 		/// <summary>
 		/// A Stack, so when several events are pending the newest is dispatched first.
 		/// </summary>
-		private Stack<SocketIOEvent> eventQueue;
+		private Stack<SocketIOEvent> eventStack;
 		public bool IsConnected { get { return SocketIsConnected() == 1; } }
 
 		public void Awake()
 		{
             handlers = new Dictionary<string, List<Action<SocketIOEvent>>>();		
-			eventQueue = new Stack<SocketIOEvent>();
+			eventStack = new Stack<SocketIOEvent>();
 
             DontDestroyOnLoad(this);
 		}
@@ -134,13 +134,13 @@ namespace SocketIO
             {
                 if (tokens.Length == 1)
                 {
-                    eventQueue.Push(new SocketIOEvent(tokens[0], null));
+                    eventStack.Push(new SocketIOEvent(tokens[0], null));
                     return;
                 }
 
                 if (tokens[1].Length == 0)
                 {
-                    eventQueue.Push(new SocketIOEvent(tokens[0], null));
+                    eventStack.Push(new SocketIOEvent(tokens[0], null));
                     return;
                 }
 
@@ -149,7 +149,7 @@ namespace SocketIO
                     // If building the payload throws, the event is dropped and only the message is
                     // logged.
                     JSONObject jsobj = new JSONObject(tokens[1]);
-                    eventQueue.Push(new SocketIOEvent(tokens[0], jsobj));
+                    eventStack.Push(new SocketIOEvent(tokens[0], jsobj));
                 }
                 catch (Exception ex)
                 {
@@ -188,7 +188,7 @@ namespace SocketIO
 		private void ProcessNetworkEvent()
 		{
 			SocketIOEvent ev;
-			if(eventQueue.Pop(out ev))
+			if(eventStack.Pop(out ev))
 				EmitEvent(ev);
 		}
 	}
