@@ -6,7 +6,7 @@ namespace OneTimePassNet
     public class OneTimePass
     {
         private DHK mDh;
-        private ASE mAse;
+        private AES mAes;
         private ulong mPvk;
         private ulong mPbk;
         private ulong mGn;
@@ -18,7 +18,7 @@ namespace OneTimePassNet
         public OneTimePass(Random rnd = null)
         {
             mDh = new DHK(rnd);
-            mAse = new ASE();
+            mAes = new AES();
         }
 
         // Without a maximum length the private key ranges over the whole group, below pn.
@@ -35,8 +35,8 @@ namespace OneTimePassNet
         {
             mGn = (ulong)BigInteger.Parse(gn);
             mPn = (ulong)BigInteger.Parse(pn);
-            var x = (ulong)BigInteger.Parse(maxlen);
-            mMaxLen = x > 0 ? x : mPn - 1;
+            var parsedMaxLen = (ulong)BigInteger.Parse(maxlen);
+            mMaxLen = parsedMaxLen > 0 ? parsedMaxLen : mPn - 1;
             mPvk = mDh.GetRandom(1, mMaxLen);
             mSetEnv = true;
         }
@@ -81,7 +81,7 @@ namespace OneTimePassNet
             if (mSetEnv && mPvk != 0 && mPn != 0)
             {
                 mSsk = mDh.GetSharedSecretKey(publicKey, mPvk, mPn);
-                mAse.SetPassphrase(mSsk.ToString());
+                mAes.SetPassphrase(mSsk.ToString());
                 return mSsk;
             }
             return 0;
@@ -92,7 +92,7 @@ namespace OneTimePassNet
             if (mSetEnv && mPvk != 0 && mPn != 0)
             {
                 mSsk = mDh.GetSharedSecretKey((ulong)BigInteger.Parse(publicKey), mPvk, mPn);
-                mAse.SetPassphrase(mSsk.ToString());
+                mAes.SetPassphrase(mSsk.ToString());
                 return mSsk;
             }
             return 0;
@@ -100,12 +100,12 @@ namespace OneTimePassNet
 
         public string Encrypt(string plainText)
         {
-            return mAse.Encrypt(plainText);
+            return mAes.Encrypt(plainText);
         }
 
         public string Decrypt(string cypherText)
         {
-            return mAse.Decrypt(cypherText);
+            return mAes.Decrypt(cypherText);
         }
     }
 }

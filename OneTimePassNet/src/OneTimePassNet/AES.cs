@@ -8,7 +8,7 @@ namespace OneTimePassNet
     /// <summary>
     /// AES encryption with a key derived from a passphrase; the cipher text is Base64 of salt, IV and data.
     /// </summary>
-    public class ASE
+    public class AES
     {
         private string mPassphrase = string.Empty;
 
