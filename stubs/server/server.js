@@ -228,7 +228,7 @@ io.on('connection', s => {
 		return { code: 0, ranks: Object.values(n).sort((a, b) => b.win / (b.win + b.lose) - a.win / (a.win + a.lose)) };
 	});
 
-	// --- matches (PROTOCOL.md section 5.2)
+	// --- matches
 	on('match:join:req', d => {
 		if (!me()) return s.emit('match:join:res', { code: NOLOGIN });
 		if (s.match) return s.emit('match:join:res', { code: 2, matchid: s.match.id });

@@ -43,7 +43,7 @@ namespace Soccer.Tests
         }
     }
 
-    // Issue 6: the local save, and the rules that change money.
+    // The local save, and the rules that change money.
     public class GameDataTests : IDisposable
     {
         readonly string prefs = Path.Combine(Path.GetTempPath(), "soccer-prefs-" + Guid.NewGuid().ToString("N") + ".txt");

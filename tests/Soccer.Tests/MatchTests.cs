@@ -8,7 +8,7 @@ using Xunit;
 
 namespace Soccer.Tests
 {
-    // Issue 10: two players play a match through to its result.
+    // Two players play a match through to its result.
     public class MatchTests
     {
         static float F(string s) { return float.Parse(s, CultureInfo.InvariantCulture); }

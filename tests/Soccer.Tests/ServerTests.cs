@@ -5,7 +5,7 @@ using Xunit;
 
 namespace Soccer.Tests
 {
-    // Issue 8: the server stand-in, through the client's own CServer and SharpSocketIO.
+    // The server stand-in, through the client's own CServer and SharpSocketIO.
     public class ServerTests
     {
         [Fact]

@@ -5,7 +5,7 @@ using Xunit;
 
 namespace Soccer.Tests
 {
-    // Issue 7: CGameTable's rules on the shipped tables (Resources/table beside the program).
+    // CGameTable's rules on the shipped tables (Resources/table beside the program).
     public class TableTests
     {
         [Fact]

@@ -6,8 +6,8 @@ using Xunit;
 
 namespace Soccer.Tests
 {
-    // Lobby jobs: the first visit's guide and the daily bonus, the shop, the settings.
-    public class LobbyTests1
+    // Lobby: the first visit's guide and the daily bonus, the shop, the settings.
+    public class GuideShopSettingsTests
     {
         // The local save's fields (CGameDef.Database_save): 3 = the profile joined by '|', 4/5 = music/effects volume,
         // 6 = country, 7 = language, 8 = guide.

@@ -6,8 +6,8 @@ using Xunit;
 
 namespace Soccer.Tests
 {
-    // Lobby jobs 5-9: my info, ranking, mail and coupons, friends through the sign-in stand-in, charge.
-    public class LobbyTests2
+    // Lobby: my info, ranking, mail and coupons, friends through the sign-in stand-in, charge.
+    public class ProfileRankingMailFriendsChargeTests
     {
 
         [Fact]

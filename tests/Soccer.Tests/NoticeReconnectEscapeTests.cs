@@ -5,8 +5,8 @@ using Xunit;
 
 namespace Soccer.Tests
 {
-    // Lobby jobs 10-13: server notice, lost connection, Escape, a saved account.
-    public class LobbyTests3
+    // Lobby: server notice, lost connection, Escape, a saved account.
+    public class NoticeReconnectEscapeTests
     {
         static Run ServerOn(int port)
         {
