@@ -101,14 +101,14 @@ public class CGameDef : MonoBehaviour
 		string[] datas = db.Split(new Char [] {'\t'});
 
 		int di = 0;
-		string SV = datas[di++];
-		string[] ss = SV.Split(new Char[]{'.'});
+		string sSaveVersion = datas[di++];
+		string[] ver_parts = sSaveVersion.Split(new Char[]{'.'});
 		// The minor number of the saved version chooses the layout, e.g. "0.37" gives 37; a
 		// version without a dot throws.
-		int sver = Convert.ToInt32(ss[1]);
+		int save_minor = Convert.ToInt32(ver_parts[1]);
 		// Before 36 there was no reward video time; newer saves also apply the music volume at
 		// once.
-		if (sver < 4) {
+		if (save_minor < 4) {
 			sUserID = datas[di++];
 			sUserPW = datas[di++];
 			kMyInfo.SetString(datas[di++]);
@@ -119,7 +119,7 @@ public class CGameDef : MonoBehaviour
 			sGuide = datas[di++];
 			sTerms = datas[di++];
 		}
-    else if (sver < 36) {
+    else if (save_minor < 36) {
       sUserID = datas[di++];
       sUserPW = datas[di++];
       kMyInfo.SetString(datas[di++]);

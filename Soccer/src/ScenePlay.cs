@@ -1313,10 +1313,10 @@ public class ScenePlay : MonoBehaviour {
 		// Power scales with how far the indicator was pulled. A pull of half of distance_max with
 		// team power P gives 0.5 × P.
 		Vector3 direct = _direct.normalized;
-		float val = _dist / indicator.distance_max * team_power;
+		float power = _dist / indicator.distance_max * team_power;
 		
 		CMove kMove = shootObj.GetComponent<CMove>();
-		kMove.MoveStart (shootObj.transform.position, direct, val, null, string.Empty);
+		kMove.MoveStart (shootObj.transform.position, direct, power, null, string.Empty);
 		
 		trail.enabled = true;
 		
@@ -2447,13 +2447,13 @@ public class ScenePlay : MonoBehaviour {
 		
 		case (int) PlayAct.OK :
 			{
-				string _sendmsg = Match_r.param1;
-				if(_sendmsg == "?")
+				string echo_msg = Match_r.param1;
+				if(echo_msg == "?")
 				{
 					// ok request
 					rq_match_data((int)PlayAct.OK, "!");
 				}
-				if(_sendmsg == "!")
+				if(echo_msg == "!")
 				{
 					
 					// ok responser
@@ -2643,12 +2643,12 @@ public class ScenePlay : MonoBehaviour {
 		if (CGame.Instance.kDef.kMoveInfo.bRecord == false)
 			return;
 	
-		MoveData kMove = new MoveData();
-		kMove.time = Time.time;
-		kMove.name = "record_goal";
-		kMove.collidername = param;
+		MoveData kMoveData = new MoveData();
+		kMoveData.time = Time.time;
+		kMoveData.name = "record_goal";
+		kMoveData.collidername = param;
 		
-		CGame.Instance.kDef.kMoveInfo.Add(kMove);
+		CGame.Instance.kDef.kMoveInfo.Add(kMoveData);
 	}
 	
 	// Record : 기록 멈춤.
@@ -2657,11 +2657,11 @@ public class ScenePlay : MonoBehaviour {
 		if (CGame.Instance.kDef.kMoveInfo.bRecord == false)
 			return;
 
-		MoveData kMove = new MoveData();
-		kMove.time = Time.time;
-		kMove.name = "record_end";
+		MoveData kMoveData = new MoveData();
+		kMoveData.time = Time.time;
+		kMoveData.name = "record_end";
 		
-		CGame.Instance.kDef.kMoveInfo.Add(kMove);
+		CGame.Instance.kDef.kMoveInfo.Add(kMoveData);
 		CGame.Instance.kDef.kMoveInfo.bRecord = false;
 	}
 	
@@ -2764,32 +2764,32 @@ public class ScenePlay : MonoBehaviour {
 				return;
 			}
 
-			GameObject shootObj = null;
+			GameObject moveObj = null;
 			
 			// The peer records from its own side, so its "player_l" objects are mapped to local
 			// "player_r" objects and the reverse. The ball keeps its identity.
 			if(move_data_cur.name.Contains("Ball"))
-				shootObj = ball;
+				moveObj = ball;
 			else if(move_data_cur.name.Contains("player_l_1"))
-				shootObj = player_r_1;
+				moveObj = player_r_1;
 			else if(move_data_cur.name.Contains("player_l_2"))
-				shootObj = player_r_2;
+				moveObj = player_r_2;
 			else if(move_data_cur.name.Contains("player_l_3"))
-				shootObj = player_r_3;
+				moveObj = player_r_3;
 			else if(move_data_cur.name.Contains("player_l_4"))
-				shootObj = player_r_4;
+				moveObj = player_r_4;
 			else if(move_data_cur.name.Contains("player_l_5"))
-				shootObj = player_r_5;
+				moveObj = player_r_5;
 			else if(move_data_cur.name.Contains("player_r_1"))
-				shootObj = player_l_1;
+				moveObj = player_l_1;
 			else if(move_data_cur.name.Contains("player_r_2"))
-				shootObj = player_l_2;
+				moveObj = player_l_2;
 			else if(move_data_cur.name.Contains("player_r_3"))
-				shootObj = player_l_3;
+				moveObj = player_l_3;
 			else if(move_data_cur.name.Contains("player_r_4"))
-				shootObj = player_l_4;
+				moveObj = player_l_4;
 			else if(move_data_cur.name.Contains("player_r_5"))
-				shootObj = player_l_5;
+				moveObj = player_l_5;
 			
 			// goal 기록이 오면
 			else if(move_data_cur.name == "record_goal")
@@ -2806,9 +2806,9 @@ public class ScenePlay : MonoBehaviour {
 			}
 			
 			// 진행
-			if(shootObj != null)
+			if(moveObj != null)
 			{
-				CMove kMove = shootObj.transform.GetComponent<CMove>();
+				CMove kMove = moveObj.transform.GetComponent<CMove>();
 				
 				// move data (-) 처리
 				Vector3 pos_		= new Vector3(-move_data_cur.pos_x, move_data_cur.pos_y, move_data_cur.pos_z);
@@ -2819,7 +2819,7 @@ public class ScenePlay : MonoBehaviour {
 				// speed 가 0이면 위치이동
 				if(power == 0f)
 				{
-					shootObj.transform.position = pos_;
+					moveObj.transform.position = pos_;
 				}
 				else
 				{
@@ -3007,15 +3007,15 @@ public class ScenePlay : MonoBehaviour {
 	
 	private float Matchinfo_power_get(int _puid)
 	{
-		float val = CMove.Power_max;	// for kick_val
+		float power = CMove.Power_max;	// for kick_val
 		
 		int team = CGame.Instance.kDef.kMyMatch.team[_puid];
 		TableInfo_item kItemInfo = CGame.Instance.kTable.GetTableInfo_item(team);
 		// Kick power is CMove.Power_max plus iParam2 steps of CMove.Power_add. With iParam2 = 3
 		// that is Power_max + 3 × Power_add.
-		val = val + (kItemInfo.iParam2 * CMove.Power_add);
+		power = power + (kItemInfo.iParam2 * CMove.Power_add);
 		
-		return val;
+		return power;
 	}
 	
 	private void Matchinfo_aim_get(int _puid)

@@ -1,8 +1,8 @@
 using UnityEngine;
 
 /// <summary>
-/// Start screen: waits until both game init and server login are ready, then moves to lobby scene
-/// 1.
+/// Start screen: waits until both game init and server login are ready, then moves to the intro,
+/// scene 1.
 /// </summary>
 public class SceneStart : MonoBehaviour
 {

@@ -500,17 +500,17 @@ namespace SocketIO
 			// skipped. The values are sent as cookies on the next connect or retry.
 			if (e.data != null && e.data.HasField("env"))
 			{
-				JSONObject objs = e.data.GetField("env");
-				List<JSONObject> keys = objs.list;
+				JSONObject env = e.data.GetField("env");
+				List<JSONObject> entries = env.list;
 
 				string name = string.Empty;
 				string val = string.Empty;
 
-				if (keys != null && keys.Count > 0)
+				if (entries != null && entries.Count > 0)
 				{
-					foreach (var p in keys)
+					foreach (var entry in entries)
 					{
-						if (p.GetField(ref name, "name", null) && p.GetField(ref val, "value", null))
+						if (entry.GetField(ref name, "name", null) && entry.GetField(ref val, "value", null))
 						{
 							SetCookie(name, val);
 						}
