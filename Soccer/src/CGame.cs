@@ -596,10 +596,10 @@ public class CGame : MonoBehaviour
 			// halves the speed before friction, while a glancing hit keeps it.
 			float value = Vector3.Dot(p1.moveDir, moveDir2);
 			float value_abs = Mathf.Abs(value);
-			float p1p2 = (p1.moveBounce + moveBounce2*mass_ratio) / 2;
-			if (p1p2 > 1) p1p2 = 1;
+			float bounce = (p1.moveBounce + moveBounce2*mass_ratio) / 2;
+			if (bounce > 1) bounce = 1;
 
-			p1.moveSpeed *= (1 - value_abs*(1 - p1p2));
+			p1.moveSpeed *= (1 - value_abs*(1 - bounce));
 			moveSpeed2 *= value_abs;
 			p1.moveSpeed *= p1.moveFric;
 			if (p1.moveSpeed < 0.6f) {
